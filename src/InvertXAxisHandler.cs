@@ -1,0 +1,49 @@
+using UnityEngine;
+
+/// <summary>
+/// Needs a UIToggle on the same GameObject; OptionChanged reads it.
+/// </summary>
+public class InvertXAxisHandler : MonoBehaviour
+{	
+	//---------------------------------------------------------------//
+	
+	#region Variables
+
+	//---------------------------------------------------------------//
+	
+	UIToggle SelfToggle;
+	
+	#endregion
+	
+	#region Awake
+	
+	void Awake()
+	{
+		//---------------------------------------------------------------//
+		//SETUP HANDLERS
+		
+		SelfToggle = GetComponent<UIToggle>();
+		
+		//---------------------------------------------------------------//
+	}
+	
+	#endregion
+	
+	#region OptionChanged
+	
+	/// <summary>
+	/// Copies the toggle's state instead of flipping InvertX, so repeated calls keep the camera
+	/// matching the toggle.
+	/// </summary>
+	public void OptionChanged()
+	{
+		//---------------------------------------------------------------//
+		//SET CAMERA TO INVERTED
+	
+		GameCameraManager.Instance.InvertX = SelfToggle.value;
+		
+		//---------------------------------------------------------------//
+	}
+	
+	#endregion
+}
