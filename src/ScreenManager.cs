@@ -1,0 +1,160 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Shows one screen panel at a time, with overlay panels (Backscreen, Options, AskRate) over it.
+/// The Loading screen starts the level once the mode's map is active; LevelComplete saves the
+/// unlocked levels. The Escape key (Android's back button) closes the open overlay or asks to quit.
+/// </summary>
+public class ScreenManager : MonoBehaviour
+{
+    public static ScreenManager Instance;
+
+    public enum Screens { MainMenu, ModeSelection, LevelSelection, Loading, Ingame, LevelComplete, LevelFailed, ZombieModeEnd, Backscreen, Options, AskRate }
+
+    /// <summary>
+    /// One panel per Screens value, in the enum's order.
+    /// </summary>
+    public GameObject[] ScreenPanels;
+
+    public Screens CurrentScreen { get; private set; }
+
+    /// <summary>
+    /// The open overlays, the last opened last; PausingOverlays holds those that paused the game.
+    /// </summary>
+    private List<Screens> OpenOverlays = new List<Screens>();
+    private List<Screens> PausingOverlays = new List<Screens>();
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    void Start()
+    {
+        for (int i = (int)Screens.Backscreen; i < ScreenPanels.Length; i++)
+        {
+            ScreenPanels[i].SetActive(false);
+        }
+        SetScreen(Screens.MainMenu);
+    }
+
+    /// <summary>
+    /// Overlays from Backscreen on are opened with SetOverlay; the values before it are screens.
+    /// </summary>
+    private bool IsOverlay(Screens Screen)
+    {
+        return Screen >= Screens.Backscreen;
+    }
+
+    /// <summary>
+    /// Shows the screen's panel and hides the other screens' panels; open overlays stay open.
+    /// </summary>
+    public void SetScreen(Screens NewScreen)
+    {
+        CurrentScreen = NewScreen;
+        for (int i = 0; i < ScreenPanels.Length; i++)
+        {
+            if (!IsOverlay((Screens)i) && i != (int)NewScreen)
+            {
+                ScreenPanels[i].SetActive(false);
+            }
+        }
+        ScreenPanels[(int)NewScreen].SetActive(true);
+
+        switch (NewScreen)
+        {
+            case Screens.MainMenu:
+            case Screens.ModeSelection:
+            case Screens.LevelSelection:
+                GameCameraManager.Instance.SetCutsceneCamera();
+                break;
+            case Screens.LevelComplete:
+                SaveLevelCompleted();
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Completing level L unlocks at least L + 1 of the mode (a count of N opens buttons 0..N), and
+    /// the first completion asks once for a rating.
+    /// </summary>
+    private void SaveLevelCompleted()
+    {
+        GamemodeManager Gamemode = GamemodeManager.Instance;
+        int NextLevel = Gamemode.CurrentLevel + 1;
+        switch (Gamemode.CurrentMode)
+        {
+            case GamemodeManager.Modes.Soldier:
+                Gamemode.TotalLevelsUnlocked = Mathf.Max(Gamemode.TotalLevelsUnlocked, NextLevel);
+                PlayerPrefs.SetInt("LevelsUnlocked", Gamemode.TotalLevelsUnlocked);
+                break;
+            case GamemodeManager.Modes.Beach:
+                Gamemode.TotalBeachLevelsUnlocked = Mathf.Max(Gamemode.TotalBeachLevelsUnlocked, NextLevel);
+                PlayerPrefs.SetInt("BeachLevelsUnlocked", Gamemode.TotalBeachLevelsUnlocked);
+                break;
+        }
+
+        if (!Gamemode.HasBeenAskedRate)
+        {
+            Gamemode.HasBeenAskedRate = true;
+            PlayerPrefs.SetInt("HasBeenAskedRate", 1);
+            SetOverlay(Screens.AskRate, true, false);
+        }
+    }
+
+    /// <summary>
+    /// Opens or closes an overlay panel over the current screen. While a pausing overlay is open
+    /// the game time stands still; closing an overlay lets it run again once no pausing one is left.
+    /// </summary>
+    public void SetOverlay(Screens Overlay, bool IsActive, bool PauseGame)
+    {
+        ScreenPanels[(int)Overlay].SetActive(IsActive);
+        OpenOverlays.Remove(Overlay);
+        PausingOverlays.Remove(Overlay);
+        if (IsActive)
+        {
+            OpenOverlays.Add(Overlay);
+            if (PauseGame)
+            {
+                PausingOverlays.Add(Overlay);
+                Time.timeScale = 0f;
+            }
+        }
+        else if (PausingOverlays.Count == 0)
+        {
+            Time.timeScale = 1f;
+        }
+    }
+
+    /// <summary>
+    /// The back action: closes the overlay opened last, or else opens Backscreen, paused.
+    /// </summary>
+    public void Back()
+    {
+        if (OpenOverlays.Count > 0)
+        {
+            SetOverlay(OpenOverlays[OpenOverlays.Count - 1], false, false);
+        }
+        else
+        {
+            SetOverlay(Screens.Backscreen, true, true);
+        }
+    }
+
+    void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            Back();
+        }
+
+        // The level starts once the map the mode needs is loaded and shown.
+        if (CurrentScreen == Screens.Loading && GamemodeManager.Instance.IsCurModeMapActive())
+        {
+            GamemodeManager.Instance.UpdateBossLevelState();
+            PlayerManager.Instance.PlayerEnterLevel();
+            SetScreen(Screens.Ingame);
+        }
+    }
+}

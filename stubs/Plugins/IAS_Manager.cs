@@ -1,0 +1,42 @@
+// Stand-in for IAS_Manager, the client of the ad and cross-promotion service. Nothing is sent (no network here) and no
+// banners exist: requests are printed and banner resets only counted.
+using UnityEngine;
+
+/// <summary>The ad and cross-promotion service's client. Instance is set on Awake.</summary>
+public class IAS_Manager : MonoBehaviour
+{
+    public static IAS_Manager Instance;
+
+    /// <summary>The app's bundle identifier, reported with each analytics hit.</summary>
+    public string BundleID = string.Empty;
+
+    /// <summary>The app's version, reported with each analytics hit.</summary>
+    public string AppVersion = string.Empty;
+
+    /// <summary>How many times the main screen's banners were asked to reset.</summary>
+    public int MainBannerResets { get; private set; }
+
+    /// <summary>How many times the back screen's banners were asked to reset.</summary>
+    public int BackscreenBannerResets { get; private set; }
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    /// <summary>Prints "Request URL"; sends nothing.</summary>
+    public void ProcessRequest(string URL)
+    {
+        Debug.Log("Request " + URL);
+    }
+
+    public void ResetMainBanners()
+    {
+        MainBannerResets++;
+    }
+
+    public void ResetBackscreenBanners()
+    {
+        BackscreenBannerResets++;
+    }
+}
