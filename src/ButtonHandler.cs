@@ -30,16 +30,17 @@ public class ButtonHandler : MonoBehaviour {
                 PlayerPrefs.SetInt("ZombieHighscore", PlayerManager.Instance.CurLevelScore);
             }
 
+            // Run ingame cleanup while the mode still names the map to reset
+            PlayerManager.Instance.PlayerExitLevel();
+
             // Turn off mode
             GamemodeManager.Instance.SetMode(GamemodeManager.Modes.None, false);
+            SetSoundscapeSFX.Instance.UpdateSFXSoundscape();
 
             GunManager.Instance.HideGunModel(true);
 
             // Return to main menu.
             ScreenManager.Instance.SetScreen(ScreenManager.Screens.MainMenu);
-
-            // Run ingame cleanup
-            PlayerManager.Instance.PlayerExitLevel();
 
             break;
             case ButtonAction.EnterLevelSelect:

@@ -42,9 +42,9 @@ public class ScreenManager : MonoBehaviour
     /// <summary>
     /// Overlays from Backscreen on are opened with SetOverlay; the values before it are screens.
     /// </summary>
-    private bool IsOverlay(Screens Screen)
+    private bool IsOverlay(Screens Value)
     {
-        return Screen >= Screens.Backscreen;
+        return Value >= Screens.Backscreen;
     }
 
     /// <summary>
@@ -60,8 +60,9 @@ public class ScreenManager : MonoBehaviour
                 ScreenPanels[i].SetActive(false);
             }
         }
-        ScreenPanels[(int)NewScreen].SetActive(true);
 
+        // The camera goes to the cutscene spot before the panel wakes, so the menu's drag-to-look
+        // starts from there.
         switch (NewScreen)
         {
             case Screens.MainMenu:
@@ -73,6 +74,7 @@ public class ScreenManager : MonoBehaviour
                 SaveLevelCompleted();
                 break;
         }
+        ScreenPanels[(int)NewScreen].SetActive(true);
     }
 
     /// <summary>

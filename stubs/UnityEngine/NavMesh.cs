@@ -87,13 +87,18 @@ namespace UnityEngine
             }
             Vector3 Position = transform.position;
             Vector3 Offset = Destination - Position;
-            float Left = Offset.magnitude - stoppingDistance;
-            if (Left <= 0f)
+            float Distance = Offset.magnitude;
+            if (Distance <= stoppingDistance)
             {
                 return;
             }
-            Vector3 Way = Offset / Offset.magnitude;
-            transform.position = Position + Way * Mathf.Min(Left, speed * Time.deltaTime);
+            Vector3 Way = Offset / Distance;
+            float Step = speed * Time.deltaTime;
+            // The last step ends a little inside stoppingDistance (or on the destination), so that
+            // arrival checks against it hold despite rounding.
+            transform.position = Step >= Distance - stoppingDistance
+                ? Destination - Way * Mathf.Max(0f, stoppingDistance - 0.001f)
+                : Position + Way * Step;
             Vector3 Flat = new Vector3(Way.x, 0f, Way.z);
             if (Flat.sqrMagnitude > 1e-8f)
             {
