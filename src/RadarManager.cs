@@ -242,7 +242,7 @@ public class RadarManager : MonoBehaviour
     /// </summary>
     public void ZoomOut()
     {
-        if ( ZoomLevel < 1.5f )
+        if ( ZoomLevel < 2f )
         {
             ZoomLevel += 0.5f;
         }

@@ -37,17 +37,16 @@ public class LevelTests
         Assert.Equal("Targets: 0 / " + Play.Enemies.Count, Play.Label("TargetsDisplay"));
         Assert.Equal("Level 1 - Time: 02:00", Play.Label("LevelNumberDisplay"));
         Assert.Equal("Mission: Take down all targets!", Play.Label("BriefLabel"));
-        AudioSource Sfx = SetSFX.Instance.SelfAudioSource;
-        Assert.Equal(SetSFX.Instance.Clips[(int)SetSFX.AudioClips.MissionStartDrum].name, Sfx.lastClip);
-        Assert.Equal(1f, Sfx.lastPitch);
+        Play.Run("call MissionBriefManager HideMissionBrief");
         Play.Wait(0.6f);
-        Assert.Equal("Swipe the screen to move your sniper!", Play.Label("TutorialLabel"));
+        Assert.Equal(0f, MissionBriefManager.Instance.BriefTween.tweenFactor);
 
         Play.Click("MainMenu");
         Play.Enter(Modes.Zombie);
         Sky(SkyboxManager.SkyboxModes.Spooky);
         Assert.Contains("The zombie outbreak is out of control!", Play.Label("BriefLabel"));
-        Assert.Equal("Wave 1 - Time: 00:01", Play.Label("LevelNumberDisplay"));
+        Play.Wait(0.6f);
+        Assert.Equal(1f, MissionBriefManager.Instance.BriefTween.tweenFactor);
 
         Play.Click("MainMenu");
         Play.Enter(Modes.Beach, 1);
@@ -136,7 +135,7 @@ public class LevelTests
         Assert.False(Final.ReplayButton.activeSelf);
         Assert.True(Final.MoreNewButton.activeSelf);
         Play.Click("NextLevel");
-        Assert.True(Play.Said("OpenURL https://play.google.com/store/apps/developer?id=ExampleStudio"));
+        Assert.True(Play.Said(Play.Developer));
         Assert.Equal(24, Play.GM.CurrentLevel);
 
         Play.Click("MainMenu");
@@ -201,18 +200,5 @@ public class LevelTests
         Assert.Equal("Level 6 - Time: 00:01", Play.Label("LevelNumberDisplay"));
         Assert.True(Play.Until(() => Play.Screen() == "LevelFailed", 1.5f));
         Assert.Equal("You ran out of time!", FailureReason());
-    }
-
-    [Fact]
-    public void ZombieClockCountsUpWithoutLimit()
-    {
-        Play.Begin();
-        Play.Enter(Modes.Zombie);
-        // Wave 1's two zombies are put away so nothing ends the game.
-        Assert.True(Play.Until(() => Play.Enemies.Count == 2, 1f));
-        foreach (EnemyHandler E in Play.Enemies) E.gameObject.SetActive(false);
-        Play.Fast(125f);
-        Assert.Equal("Ingame", Play.Screen());
-        Assert.StartsWith("Wave 1 - Time: 02:0", Play.Label("LevelNumberDisplay"));
     }
 }

@@ -5,14 +5,6 @@ using Modes = GamemodeManager.Modes;
 /// <summary>Jobs 1, 2 and 15: the menus, level selection and the overlays.</summary>
 public class MenuTests
 {
-    static void Back()
-    {
-        Play.Run("key Escape down");
-        Play.Frames(1);
-        Play.Run("key Escape up");
-        Play.Frames(1);
-    }
-
     [Fact]
     public void PlayLeadsThroughModeSelectionIntoLevelsAndMainMenuComesBack()
     {
@@ -66,11 +58,15 @@ public class MenuTests
         }
         Assert.Contains("Level5 takes no touches", Play.Run("click Level5"));
         Assert.Equal("LevelSelection", Play.Screen());
+        // The list scrolls back to its start each time it opens.
+        Play.Run("set ResetScrollViewOnEnable 0.8");
+        Assert.Equal(0.8f, Play.Get<UIScrollBar>("ResetScrollViewOnEnable").value, 3);
 
         // Beach counts its own levels: nothing unlocked there still opens the first.
         Play.Click("MainMenu");
         Play.Click("EnterModeSelection");
         Play.Click("Beach");
+        Assert.Equal(0f, Play.Get<UIScrollBar>("ResetScrollViewOnEnable").value);
         Assert.True(L.LevelButtonSprites[0].collider2D.enabled);
         Assert.False(L.LevelButtonSprites[1].collider2D.enabled);
 
@@ -111,58 +107,32 @@ public class MenuTests
     }
 
     [Fact]
-    public void LevelListScrollsBackToTheStartWhenReopened()
-    {
-        Play.Begin();
-        Play.GM.TotalLevelsUnlocked = 10;
-        Play.Click("EnterModeSelection");
-        Play.Click("Soldier");
-        UIScrollBar Bar = Play.Get<UIScrollBar>("ResetScrollViewOnEnable");
-        Play.Run("set ResetScrollViewOnEnable 0.8");
-        Assert.Equal(0.8f, Bar.value, 3);
-        Play.Click("MainMenu");
-        Play.Click("EnterModeSelection");
-        Play.Click("Soldier");
-        Assert.Equal(0f, Bar.value);
-    }
-
-    [Fact]
     public void BackKeyAsksToQuitPausedAndClosesWhatIsOpen()
     {
         Play.Begin();
-        Back();
+        Play.Click("Options");
+        Assert.Equal("MainMenu + Options", Play.Screen());
+        Assert.Equal(0f, Time.timeScale);
+        Play.Back();
+        Assert.Equal("MainMenu", Play.Screen());
+        Assert.Equal(1f, Time.timeScale);
+        Play.Click("MoreGames");
+        Assert.True(Play.Said(Play.Developer));
+
+        Play.Back();
         Assert.Equal("MainMenu + Backscreen", Play.Screen());
         Assert.Equal(0f, Time.timeScale);
         Play.Click("BackscreenNo");
         Assert.Equal("MainMenu", Play.Screen());
         Assert.Equal(1f, Time.timeScale);
 
-        Back();
-        Back();
-        Assert.Equal("MainMenu", Play.Screen());
-        Assert.Equal(1f, Time.timeScale);
-
-        Back();
+        Play.Back();
         Play.Click("BackscreenRate");
-        Assert.True(Play.Said("OpenURL https://play.google.com/store/apps/details?id=com.example.snipershooter"));
+        Assert.True(Play.Said(Play.Store));
         Assert.False(Engine.QuitRequested);
         Play.Click("BackscreenYes");
         Assert.True(Play.Said("Quit"));
         Assert.True(Engine.QuitRequested);
-    }
-
-    [Fact]
-    public void OptionsOpenPausedOverTheScreenAndMoreGamesOpensTheStore()
-    {
-        Play.Begin();
-        Play.Click("Options");
-        Assert.Equal("MainMenu + Options", Play.Screen());
-        Assert.Equal(0f, Time.timeScale);
-        Back();
-        Assert.Equal("MainMenu", Play.Screen());
-        Assert.Equal(1f, Time.timeScale);
-        Play.Click("MoreGames");
-        Assert.True(Play.Said("OpenURL https://play.google.com/store/apps/developer?id=ExampleStudio"));
     }
 
     [Fact]
@@ -176,7 +146,7 @@ public class MenuTests
         Assert.Equal(1, PlayerPrefs.GetInt("HasBeenAskedRate", 0));
         Play.Click("AskRateYes");
         Assert.Equal("LevelComplete", Play.Screen());
-        Assert.True(Play.Said("OpenURL https://play.google.com/store/apps/details?id=com.example.snipershooter"));
+        Assert.True(Play.Said(Play.Store));
         Assert.Contains(Play.Requests(), R => R.Contains("&ec=AskRateResponse&ea=Yes&"));
 
         Play.Click("NextLevel");

@@ -11,6 +11,9 @@ using Xunit;
 /// <summary>Plays the example scene the way a player does: the host's commands, then a look at the game's own state.</summary>
 static class Play
 {
+    public const string Store = "OpenURL https://play.google.com/store/apps/details?id=com.example.snipershooter";
+    public const string Developer = "OpenURL https://play.google.com/store/apps/developer?id=ExampleStudio";
+
     /// <summary>Standard output since the last Begin (Debug lines, OpenURL, Request, Quit).</summary>
     public static StringWriter Log;
 
@@ -26,9 +29,21 @@ static class Play
         Log = new StringWriter();
         System.Console.SetOut(Log);
         Engine.PrefsFile = PrefsFile;
-        Scene.Build();
         Random.InitState(Seed);
+        Scene.Build();
         Frames(3);
+    }
+
+    /// <summary>Runs Body with a PlayerPrefs file of its own (Begin with it to start the game again on it).</summary>
+    public static void WithPrefsFile(System.Action<string> Body)
+    {
+        string File = Path.Combine(Path.GetTempPath(), "tests-" + System.Guid.NewGuid() + ".prefs");
+        try { Body(File); }
+        finally
+        {
+            Engine.PrefsFile = null;
+            System.IO.File.Delete(File);
+        }
     }
 
     /// <summary>One host command; gives back what it printed.</summary>
@@ -44,6 +59,23 @@ static class Play
     {
         string Said = Run("click " + Name);
         Assert.True(Said.Length == 0, "click " + Name + ": " + Said);
+    }
+
+    /// <summary>A whole NGUI tap: press, release, then the click.</summary>
+    public static void Tap(string Name)
+    {
+        Run("press " + Name + " down");
+        Run("press " + Name + " up");
+        Click(Name);
+    }
+
+    /// <summary>Android's back button (Escape).</summary>
+    public static void Back()
+    {
+        Run("key Escape down");
+        Frames(1);
+        Run("key Escape up");
+        Frames(1);
     }
 
     public static void Wait(float Seconds) { Run("wait " + Seconds.ToString(CultureInfo.InvariantCulture)); }
@@ -128,11 +160,6 @@ static class Play
         Assert.True(Until(() => Screen().StartsWith("LevelComplete"), 3f), "no LevelComplete");
     }
 
-    public static float Yaw(Transform T) { return T.eulerAngles.y; }
-
-    /// <summary>Signed smallest difference of two angles in degrees.</summary>
-    public static float Turn(float From, float To) { return Mathf.DeltaAngle(From, To); }
-
     /// <summary>A box of the given layer and tag at a spot (a wall, a ledge) for the rules that need one.</summary>
     public static GameObject Box(Vector3 Center, Vector3 Size, int Layer, string Tag = "Untagged")
     {
@@ -143,6 +170,12 @@ static class Play
         BoxCollider C = Go.AddComponent<BoxCollider>();
         C.size = Size;
         return Go;
+    }
+
+    /// <summary>A part of the Beach map by its layer (and tag): the ladder, the wire, the sea, the tower.</summary>
+    public static BoxCollider MapPart(string Layer, string Tag = null)
+    {
+        return GM.MapZone2.GetComponentsInChildren<BoxCollider>().First(C => C.gameObject.layer == LayerMask.NameToLayer(Layer) && (Tag == null || C.CompareTag(Tag)));
     }
 
     /// <summary>The lowest layer in a mask.</summary>
