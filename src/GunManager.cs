@@ -102,9 +102,9 @@ public class GunManager : MonoBehaviour {
                 Destroy(BulletShellData.Shell[i]);
             }
         }
-        if (BulletShellData.BulletDust != null)
+        if (BulletImpactData.BulletImpactDust != null)
         {
-            Destroy(BulletShellData.BulletDust);
+            Destroy(BulletImpactData.BulletImpactDust);
         }
         // The lists are cleared after destroying, so no slot refers to a destroyed object.
         BulletShellData.Bullet.Clear();

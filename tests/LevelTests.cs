@@ -41,8 +41,11 @@ public class LevelTests
         Play.Wait(0.6f);
         Assert.Equal(0f, MissionBriefManager.Instance.BriefTween.tweenFactor);
 
+        // Each level start rebuilds the pools: the old impact particle goes with them.
+        GameObject OldImpact = GunManager.Instance.BulletImpactData.BulletImpactDust;
         Play.Click("MainMenu");
         Play.Enter(Modes.Zombie);
+        Assert.True(OldImpact == null);
         Sky(SkyboxManager.SkyboxModes.Spooky);
         Assert.Contains("The zombie outbreak is out of control!", Play.Label("BriefLabel"));
         Play.Wait(0.6f);
