@@ -83,6 +83,10 @@ public static partial class Scene
         BuildDebug();
         BuildWorld();
         Root.SetActive(true);
+        // The panels' scripts have woken; the brief is saved active under a hidden in-game panel, so it first
+        // shows (drum and all) when a level opens that panel.
+        Panels[(int)ScreenManager.Screens.Ingame].SetActive(false);
+        Get<MissionBriefManager>().gameObject.SetActive(true);
     }
 
     static void BuildManagers()
@@ -404,7 +408,7 @@ public static partial class Scene
         Warning.WarningBarTimeRem = Label("WarningBarTimeRem", Bar.gameObject);
 
         // The mission brief shows each time the in-game screen opens; HideMissionBrief is its close button's event.
-        MissionBriefManager Brief = Add<MissionBriefManager>(UI("MissionBriefManager", Ingame));
+        MissionBriefManager Brief = Add<MissionBriefManager>(UI("MissionBriefManager", Ingame, false));
         TweenAlpha BriefTween = Add<TweenAlpha>(Brief.gameObject);
         BriefTween.duration = 0.5f;
         Brief.BriefTween = BriefTween;

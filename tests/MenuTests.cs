@@ -38,6 +38,13 @@ public class MenuTests
         Play.Click("Zombie");
         Play.Started();
         Assert.Equal(Modes.Zombie, Play.GM.CurrentMode);
+
+        // The zombies MainMenu clears are gone before another frame: none lives on to alert the next level's soldiers.
+        Play.Wait(1f);
+        Assert.NotEmpty(Play.Enemies);
+        Play.Click("MainMenu");
+        Play.Enter(Modes.Soldier, 5);
+        Assert.All(Play.Enemies, E => Assert.Equal(EnemyHandler.AIState.Idle, E.CurrentState));
     }
 
     [Fact]

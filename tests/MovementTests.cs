@@ -254,13 +254,22 @@ public class MovementTests
     {
         Beach();
         BoxCollider Wire = Play.MapPart("BarbedWire");
+        // Crawling through the wire cuts once a second; lying still in it does not.
+        Play.Click("SetProne");
+        Play.Wait(1.5f);
         Put(Wire.transform.position.x - Wire.size.x / 2f - 0.2f, At.y, Wire.transform.position.z);
+        Play.Run("key D down");
         Play.Frames(3);
         Assert.Equal(0.97f, Play.PM.PlayerHealth, 3);
         Play.Wait(0.5f);
         Assert.Equal(0.97f, Play.PM.PlayerHealth, 3);
         Play.Wait(0.6f);
         Assert.Equal(0.94f, Play.PM.PlayerHealth, 3);
+        Play.Run("key D up");
+        Play.Wait(1.5f);
+        Assert.Equal(0.94f, Play.PM.PlayerHealth, 3);
+        Play.Click("SetStand");
+        Play.Wait(1.5f);
 
         BoxCollider Sea = Play.MapPart("Water", "Water");
         Put(Spawn.x, At.y, Sea.transform.position.z - Sea.size.z / 2f + 5f);

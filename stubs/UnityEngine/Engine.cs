@@ -125,9 +125,11 @@ namespace UnityEngine
         }
 
         /// <summary>One frame of that much real time: Starts, fixed steps, Update and coroutines, LateUpdate,
-        /// built-in components, renderer visibility, end-of-frame coroutines, then pending destroys.</summary>
+        /// built-in components, renderer visibility, end-of-frame coroutines, then pending destroys. Destroys asked
+        /// between frames (by the host's input, which Unity handles inside the frame before) go first.</summary>
         public static void RunFrame(float RealSeconds)
         {
+            DestroyPending();
             Time.frameCount++;
             Time.realtimeSinceStartup += RealSeconds;
             Time.unscaledDeltaTime = RealSeconds;

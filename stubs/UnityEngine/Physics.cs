@@ -94,7 +94,7 @@ namespace UnityEngine
         private List<Collider> TriggersInside = new List<Collider>();
 
         /// <summary>Moves by motion; then OnControllerColliderHit for each solid collider touched, and
-        /// OnTriggerEnter/OnTriggerExit for triggers come to or left (sent to both sides).</summary>
+        /// OnTriggerEnter/OnTriggerExit for triggers come to or left (sent to both sides). A hit needs motion.</summary>
         public void Move(Vector3 motion)
         {
             transform.position += motion;
@@ -119,6 +119,10 @@ namespace UnityEngine
                 if (Other.isTrigger)
                 {
                     Inside.Add(Other);
+                    continue;
+                }
+                if (motion == Vector3.zero)
+                {
                     continue;
                 }
                 ControllerColliderHit Hit = new ControllerColliderHit();
