@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// Shows one screen panel at a time, with overlay panels (Backscreen, Options, AskRate) over it.
@@ -18,12 +17,6 @@ public class ScreenManager : MonoBehaviour
     public GameObject[] ScreenPanels;
 
     public Screens CurrentScreen { get; private set; }
-
-    /// <summary>
-    /// The open overlays, the last opened last; PausingOverlays holds those that paused the game.
-    /// </summary>
-    private List<Screens> OpenOverlays = new List<Screens>();
-    private List<Screens> PausingOverlays = new List<Screens>();
 
     void Awake()
     {
@@ -106,42 +99,36 @@ public class ScreenManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Opens or closes an overlay panel over the current screen. While a pausing overlay is open
-    /// the game time stands still; closing an overlay lets it run again once no pausing one is left.
+    /// Opens or closes an overlay panel over the current screen. A pausing overlay stops the game
+    /// time; closing an overlay lets it run again.
     /// </summary>
     public void SetOverlay(Screens Overlay, bool IsActive, bool PauseGame)
     {
         ScreenPanels[(int)Overlay].SetActive(IsActive);
-        OpenOverlays.Remove(Overlay);
-        PausingOverlays.Remove(Overlay);
-        if (IsActive)
+        if (IsActive && PauseGame)
         {
-            OpenOverlays.Add(Overlay);
-            if (PauseGame)
-            {
-                PausingOverlays.Add(Overlay);
-                Time.timeScale = 0f;
-            }
+            Time.timeScale = 0f;
         }
-        else if (PausingOverlays.Count == 0)
+        else if (!IsActive)
         {
             Time.timeScale = 1f;
         }
     }
 
     /// <summary>
-    /// The back action: closes the overlay opened last, or else opens Backscreen, paused.
+    /// The back key: closes an open overlay, or else asks to quit, paused.
     /// </summary>
-    public void Back()
+    private void Back()
     {
-        if (OpenOverlays.Count > 0)
+        for (int i = ScreenPanels.Length - 1; i >= (int)Screens.Backscreen; i--)
         {
-            SetOverlay(OpenOverlays[OpenOverlays.Count - 1], false, false);
+            if (ScreenPanels[i].activeSelf)
+            {
+                SetOverlay((Screens)i, false, false);
+                return;
+            }
         }
-        else
-        {
-            SetOverlay(Screens.Backscreen, true, true);
-        }
+        SetOverlay(Screens.Backscreen, true, true);
     }
 
     void Update()

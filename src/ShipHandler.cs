@@ -30,16 +30,16 @@ public class ShipHandler : MonoBehaviour
     public float SailSpeed = 10f;
 
     private Transform Destination;
-    private Vector3[] RampClosedAngles;
+    private Quaternion[] RampClosedRotations;
     private float RampProgress = 0f;
     private bool HasArrived = false;
 
     void Awake()
     {
-        RampClosedAngles = new Vector3[Ramps.Length];
+        RampClosedRotations = new Quaternion[Ramps.Length];
         for (int i = 0; i < Ramps.Length; i++)
         {
-            RampClosedAngles[i] = Ramps[i].localEulerAngles;
+            RampClosedRotations[i] = Ramps[i].localRotation;
         }
     }
 
@@ -83,7 +83,7 @@ public class ShipHandler : MonoBehaviour
             RampProgress = Mathf.Clamp01(RampProgress + Time.deltaTime / RampOpenTime);
             for (int i = 0; i < Ramps.Length; i++)
             {
-                Ramps[i].localEulerAngles = RampClosedAngles[i] + new Vector3(RampOpenAngle * RampProgress, 0f, 0f);
+                Ramps[i].localRotation = RampClosedRotations[i] * Quaternion.Euler(RampOpenAngle * RampProgress, 0f, 0f);
             }
         }
     }

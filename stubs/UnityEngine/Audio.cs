@@ -48,8 +48,6 @@ namespace UnityEngine
             Started(clip);
         }
 
-        public void Stop() { Playing = false; }
-
         /// <summary>Plays a clip over whatever plays now; it does not touch clip or isPlaying.</summary>
         public void PlayOneShot(AudioClip clip)
         {

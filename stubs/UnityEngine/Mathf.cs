@@ -11,7 +11,6 @@ namespace UnityEngine
         public const float Rad2Deg = 180f / PI;
 
         public static float Abs(float F) { return Math.Abs(F); }
-        public static int Abs(int Value) { return Math.Abs(Value); }
         public static float Sin(float F) { return (float)Math.Sin(F); }
         public static float Cos(float F) { return (float)Math.Cos(F); }
         public static float Sqrt(float F) { return (float)Math.Sqrt(F); }
@@ -21,13 +20,6 @@ namespace UnityEngine
         public static int Max(int A, int B) { return A > B ? A : B; }
 
         public static float Clamp(float Value, float Min, float Max)
-        {
-            if (Value < Min) return Min;
-            if (Value > Max) return Max;
-            return Value;
-        }
-
-        public static int Clamp(int Value, int Min, int Max)
         {
             if (Value < Min) return Min;
             if (Value > Max) return Max;
@@ -58,7 +50,7 @@ namespace UnityEngine
         /// <summary>Equal within a small relative tolerance.</summary>
         public static bool Approximately(float A, float B)
         {
-            return Math.Abs(B - A) < Math.Max(1e-6f * Math.Max(Math.Abs(A), Math.Abs(B)), float.Epsilon * 8f);
+            return Math.Abs(B - A) <= 1e-6f * Math.Max(1f, Math.Max(Math.Abs(A), Math.Abs(B)));
         }
     }
 }

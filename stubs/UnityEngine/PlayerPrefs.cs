@@ -10,11 +10,6 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, string> Values = new Dictionary<string, string>();
 
-        public static int GetInt(string key)
-        {
-            return GetInt(key, 0);
-        }
-
         public static int GetInt(string key, int defaultValue)
         {
             string Text;

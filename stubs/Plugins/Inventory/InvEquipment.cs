@@ -13,13 +13,9 @@ public class InvEquipment : MonoBehaviour
         return Replace(Item.baseItem.slot, Item);
     }
 
-    /// <summary>
-    /// Puts Item (null: nothing) in Slot and gives back what was there. An item made for another slot is not taken:
-    /// it comes straight back.
-    /// </summary>
+    /// <summary>Puts Item (null: nothing) in Slot and gives back what was there.</summary>
     public InvGameItem Replace(InvBaseItem.Slot Slot, InvGameItem Item)
     {
-        if (Item != null && Item.baseItem.slot != Slot) return Item;
         InvGameItem Old = GetItem(Slot);
         Items[Slot] = Item;
         return Old;
