@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine: NavMeshAgent, NavMesh and NavMeshHit. The whole world is walkable: an agent walks
-// straight to its destination.
+// straight over the ground to its destination.
 namespace UnityEngine
 {
     public enum NavMeshPathStatus
@@ -63,10 +63,15 @@ namespace UnityEngine
             get { return NavMeshPathStatus.PathComplete; }
         }
 
-        /// <summary>Straight-line distance left; 0 with no path.</summary>
+        /// <summary>Straight distance left over the ground; 0 with no path.</summary>
         public float remainingDistance
         {
-            get { return HasPath ? Vector3.Distance(transform.position, Destination) : 0f; }
+            get { return HasPath ? Flat(Destination - transform.position).magnitude : 0f; }
+        }
+
+        private static Vector3 Flat(Vector3 Offset)
+        {
+            return new Vector3(Offset.x, 0f, Offset.z);
         }
 
         public void Stop()
@@ -86,7 +91,7 @@ namespace UnityEngine
                 return;
             }
             Vector3 Position = transform.position;
-            Vector3 Offset = Destination - Position;
+            Vector3 Offset = Flat(Destination - Position);
             float Distance = Offset.magnitude;
             if (Distance <= stoppingDistance)
             {
@@ -94,16 +99,17 @@ namespace UnityEngine
             }
             Vector3 Way = Offset / Distance;
             float Step = speed * Time.deltaTime;
-            // The last step ends a little inside stoppingDistance (or on the destination), so that
-            // arrival checks against it hold despite rounding.
-            transform.position = Step >= Distance - stoppingDistance
-                ? Destination - Way * Mathf.Max(0f, stoppingDistance - 0.001f)
-                : Position + Way * Step;
-            Vector3 Flat = new Vector3(Way.x, 0f, Way.z);
-            if (Flat.sqrMagnitude > 1e-8f)
+            // The last step ends a little inside stoppingDistance (or on the spot), so that arrival
+            // checks against it hold despite rounding.
+            Position += Way * (Step >= Distance - stoppingDistance ? Distance - Mathf.Max(0f, stoppingDistance - 0.001f) : Step);
+            // It keeps to the ground it walks over, stepping up at most half a unit.
+            float Ground;
+            if (Physics.GroundBelow(Position, 0.5f, out Ground))
             {
-                transform.rotation = Quaternion.LookRotation(Flat);
+                Position.y = Ground;
             }
+            transform.position = Position;
+            transform.rotation = Quaternion.LookRotation(Way);
         }
     }
 }

@@ -298,6 +298,29 @@ namespace UnityEngine
             return Found;
         }
 
+        /// <summary>The top of the highest fixed solid collider (none with a Rigidbody) under Point and at most Climb
+        /// above it: the walkable ground there.</summary>
+        internal static bool GroundBelow(Vector3 Point, float Climb, out float Top)
+        {
+            bool Found = false;
+            Top = 0f;
+            foreach (Collider C in Engine.Colliders)
+            {
+                Vector3 Min, Max;
+                if (!C.Active || C.isTrigger || C.GetComponent<Rigidbody>() != null)
+                {
+                    continue;
+                }
+                C.GetBounds(out Min, out Max);
+                if (Point.x >= Min.x && Point.x <= Max.x && Point.z >= Min.z && Point.z <= Max.z && Max.y <= Point.y + Climb && (!Found || Max.y > Top))
+                {
+                    Top = Max.y;
+                    Found = true;
+                }
+            }
+            return Found;
+        }
+
         /// <summary>One physics step: non-kinematic bodies take their pending forces and gravity, then move by their velocity.</summary>
         internal static void Step(float Dt)
         {
