@@ -1,3 +1,4 @@
+// The start (stands in for Unity's player with the game's scene and prefabs): see README.md.
 using System;
 using System.Collections;
 using System.Globalization;

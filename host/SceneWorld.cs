@@ -1,3 +1,4 @@
+// The start (stands in for Unity's player with the game's scene and prefabs): see README.md.
 using UnityEngine;
 
 /// <summary>The world half of the example scene: the world's prefabs, both maps, the level data of every mode, cover
