@@ -51,11 +51,7 @@ public static class Commands
         {
             Out.WriteLine("missing argument: " + Line.Trim());
         }
-        catch (FormatException)
-        {
-            Out.WriteLine("bad argument: " + Line.Trim());
-        }
-        catch (ArgumentException)
+        catch (Exception E) when (E is FormatException || E is ArgumentException)
         {
             Out.WriteLine("bad argument: " + Line.Trim());
         }
@@ -81,18 +77,13 @@ public static class Commands
     }
 
     /// <summary>Sends an NGUI touch event; NGUI only touches an object whose collider is enabled.</summary>
-    static bool Touch(TextWriter Out, string Name, string Message, object Arg)
+    static void Touch(TextWriter Out, string Name, string Message, object Arg)
     {
         GameObject Go = Find(Out, Name);
-        if (Go == null) return false;
+        if (Go == null) return;
         Collider2D Area = Go.GetComponent<Collider2D>();
-        if (Area == null || !Area.enabled)
-        {
-            Out.WriteLine(Name + " takes no touches");
-            return false;
-        }
-        Go.SendMessage(Message, Arg);
-        return true;
+        if (Area == null || !Area.enabled) Out.WriteLine(Name + " takes no touches");
+        else Go.SendMessage(Message, Arg);
     }
 
     /// <summary>Moves a slider or scroll bar (0..1) or sets a toggle (true|false); their onChange runs.</summary>
@@ -111,36 +102,17 @@ public static class Commands
     static void Call(TextWriter Out, string Name, string Method)
     {
         GameObject Go = Find(Out, Name);
-        if (Go == null) return;
-        foreach (MonoBehaviour Script in Go.GetComponentsInChildren<MonoBehaviour>())
-        {
-            if (Script.gameObject != Go) continue;
-            for (Type T = Script.GetType(); T != typeof(MonoBehaviour); T = T.BaseType)
-            {
-                MethodInfo M = T.GetMethod(Method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                if (M == null) continue;
-                try
-                {
-                    IEnumerator Routine = M.Invoke(Script, BindingFlags.DoNotWrapExceptions, null, null, null) as IEnumerator;
-                    if (Routine != null) Script.StartCoroutine(Routine);
-                }
-                catch (Exception E)
-                {
-                    // As the engine reports a script's exception: on standard error, and the game goes on.
-                    Console.Error.WriteLine(E.GetType().Name + " in " + T.Name + "." + Method + ": " + E.Message);
-                }
-                return;
-            }
-        }
-        Out.WriteLine(Name + " has no " + Method);
+        if (Go != null) Go.SendMessage(Method);
     }
 
     /// <summary>The screen, its open overlays, then every active label.</summary>
     static void Show(TextWriter Out)
     {
-        string Screen = "screen: " + Scene.Get<ScreenManager>().CurrentScreen;
-        for (int i = (int)ScreenManager.Screens.Backscreen; i < Scene.Panels.Length; i++)
-            if (Scene.Panels[i].activeSelf) Screen += " + " + (ScreenManager.Screens)i;
+        // SetScreen hides the other screens: the active panels besides the screen are its open overlays.
+        ScreenManager Screens = ScreenManager.Instance;
+        string Screen = "screen: " + Screens.CurrentScreen;
+        for (int i = 0; i < Screens.ScreenPanels.Length; i++)
+            if (Screens.ScreenPanels[i].activeSelf && i != (int)Screens.CurrentScreen) Screen += " + " + (ScreenManager.Screens)i;
         Out.WriteLine(Screen);
         foreach (UILabel Label in Scene.Root.GetComponentsInChildren<UILabel>())
             if (Label.enabled) Out.WriteLine("label " + Label.name + ": " + Format(Label.text));

@@ -62,7 +62,7 @@ public static partial class Scene
     }
 
     /// <summary>The panel of each ScreenManager.Screens value.</summary>
-    public static GameObject[] Panels;
+    static GameObject[] Panels;
 
     /// <summary>Builds the whole scene and activates it (the PlayerPrefs file named in Engine.PrefsFile is kept).</summary>
     public static void Build()
@@ -155,14 +155,11 @@ public static partial class Scene
         Add<Animation>(Gun.gameObject);
         Gun.BulletSpawnTransform = Make("Muzzle", Gun.gameObject).transform;
         Gun.BulletSpawnTransform.localPosition = new Vector3(0f, 0f, 1f);
-        Gun.ShellSpawnTransform = Make("ShellEject", Gun.gameObject).transform;
-        Gun.ShellSpawnTransform.localPosition = new Vector3(0.1f, -0.1f, 0.5f);
         Gun.WeaponFireSFX = Clip("WeaponFire");
         Gun.ReloadSFX = Clip("Reload");
         Gun.BulletHitSFX = Clip("BulletHit");
         Gun.BulletHitLayers = Mask("Default", "Water", "Ground", "Enemy", "Cover", "BarbedWire");
         Gun.BulletBlockingLayers = Mask("Ground");
-        Cams.WeaponModel = Gun.gameObject;
 
         GameObject SkyCam = Make("SkyboxCamera");
         Cams.SkyboxCamera = Add<Camera>(SkyCam);

@@ -76,7 +76,7 @@ public class CombatTests
 
         // During the cooldown the label keeps "Reloading" even with the muzzle behind a wall.
         Transform Eye = Play.Cam.transform;
-        GameObject Wall = Play.Box(Eye.position + Eye.forward * 0.5f, Vector3.one * 0.2f, Play.FirstLayer(Gun.BulletBlockingLayers));
+        GameObject Wall = Play.Box(Eye.position + Eye.forward * 0.5f, Vector3.one * 0.2f, LayerMask.NameToLayer("Ground"));
         Play.Frames(2);
         Assert.Equal("Reloading", Gun.FireLabel.text);
         Play.Wait(1.1f);

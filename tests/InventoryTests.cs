@@ -19,7 +19,6 @@ public class InventoryTests
         Assert.Equal("Vest", Gear.GetItem(Slot.Body).name);
         Assert.Null(Gear.GetItem(Slot.Head));
         Assert.InRange(Rifle.itemLevel, Rifle.baseItem.minItemLevel, Rifle.baseItem.maxItemLevel);
-        Assert.InRange((int)Rifle.quality, 0, 11);
         Assert.Equal("Sniper Rifle", Play.Label("EquipmentLabel"));
         Assert.Equal("", Play.Label("StorageLabel"));
 

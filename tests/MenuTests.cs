@@ -77,13 +77,12 @@ public class MenuTests
         Assert.True(L.LevelButtonSprites[0].collider2D.enabled);
         Assert.False(L.LevelButtonSprites[1].collider2D.enabled);
 
-        // A large count opens every one of the 25 buttons (the scene has no 26th, which would stay locked).
+        // A large count opens every one of the 25 buttons.
         Play.GM.TotalLevelsUnlocked = 40;
         Play.Click("MainMenu");
         Play.Click("EnterModeSelection");
         Play.Click("Soldier");
-        for (int i = 0; i < L.LevelButtonSprites.Count; i++)
-            Assert.Equal(i < 25, L.LevelButtonSprites[i].collider2D.enabled);
+        Assert.All(L.LevelButtonSprites, B => Assert.True(B.collider2D.enabled));
         Play.Click("Level25");
         Play.Started();
         Assert.Equal(24, Play.GM.CurrentLevel);

@@ -82,7 +82,7 @@ public class OptionsTests
         Assert.Equal(Sense * 1.1f, Play.GM.MovementSensitivity, 4);
         Play.Click("ResetCheckboxValue");
         ResetCheckboxValue Reset = Play.Get<ResetCheckboxValue>("ResetCheckboxValue");
-        Assert.Equal(Reset.DefaultValue, Reset.TargetToggle.value);
-        Assert.Equal(Reset.DefaultValue, Cams.InvertX);
+        Assert.False(Reset.TargetToggle.value);
+        Assert.False(Cams.InvertX);
     }
 }

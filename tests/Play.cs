@@ -178,14 +178,6 @@ static class Play
         return GM.MapZone2.GetComponentsInChildren<BoxCollider>().First(C => C.gameObject.layer == LayerMask.NameToLayer(Layer) && (Tag == null || C.CompareTag(Tag)));
     }
 
-    /// <summary>The lowest layer in a mask.</summary>
-    public static int FirstLayer(LayerMask Mask)
-    {
-        int M = Mask;
-        for (int i = 0; i < 32; i++) if ((M & (1 << i)) != 0) return i;
-        return -1;
-    }
-
     /// <summary>The "Request URL" lines printed since Begin.</summary>
     public static string[] Requests()
     {

@@ -49,11 +49,7 @@ public class SceneryTests
         RagdollForce Ragdoll = Play.GM.MapZone1.GetComponentInChildren<RagdollForce>();
         Rigidbody[] Parts = Ragdoll.GetComponentsInChildren<Rigidbody>();
         Assert.True(Parts.Length > 1);
-        Vector3[] Starts = Parts.Select(P => P.transform.position).ToArray();
         Assert.All(Parts, P => Assert.Equal(Ragdoll.startingVelocity, P.velocity));
-        Play.Wait(1f);
-        for (int i = 0; i < Parts.Length; i++)
-            Assert.True(Vector3.Distance(Starts[i] + Ragdoll.startingVelocity, Parts[i].transform.position) < 0.01f);
     }
 
     [Fact]

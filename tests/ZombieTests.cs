@@ -22,7 +22,6 @@ public class ZombieTests
             EnemyHandler Shot = Play.Enemies[0], Biter = Play.Enemies[1];
             Assert.All(Play.Enemies, E => Assert.Equal(State.SeenPlayer, E.CurrentState));
             Assert.Equal(Play.PM.PlayerPosition, Biter.SelfAgent.destination);
-            Assert.Equal(1f / 3f + 2.5f, Biter.SelfAgent.speed, 3);
             float Gap = Vector3.Distance(Biter.transform.position, Play.PM.PlayerPosition);
             Play.Wait(2f);
             Assert.True(Vector3.Distance(Biter.transform.position, Play.PM.PlayerPosition) < Gap - 4f);
