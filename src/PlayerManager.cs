@@ -85,6 +85,7 @@ public class PlayerManager : MonoBehaviour
         TotalKilledCurWave = 0;
         BloodScreenManager.Instance.ClearScreen();
         EnemyManager.Instance.ClearEnemies();
+        WarningBarManager.Instance.ResetWarningBar();
         GameCameraManager.Instance.SetAimMode(false);
 
         // Disable Radars

@@ -34,7 +34,7 @@ public class WarningBarManager : MonoBehaviour {
     }
     public void StopWarningBar()
     {
-        TotalWarningBarActivators--;
+        TotalWarningBarActivators = Mathf.Max(TotalWarningBarActivators - 1, 0);
         // Hides only once every starter has stopped.
         if (TotalWarningBarActivators <= 0)
         {
@@ -42,6 +42,15 @@ public class WarningBarManager : MonoBehaviour {
             PercentageComplete = 0;
             WarningBarContainer.SetActive(false);
         }
+    }
+
+    /// <summary>
+    /// Drops every hold and hides the bar; a level starts with the bar held by nobody.
+    /// </summary>
+    public void ResetWarningBar()
+    {
+        TotalWarningBarActivators = 0;
+        StopWarningBar();
     }
 
 	// Update is called once per frame

@@ -117,4 +117,32 @@ public class BeachTests
         Assert.InRange(FirstPitch, 1f, 1.01f);
         Assert.InRange(Sfx.lastPitch, 1.09f, 1.1f);
     }
+
+    [Fact]
+    public void TheBunkerCountdownEndsWithItsLevel()
+    {
+        Play.Begin();
+        Play.Enter(Modes.Beach, 3);
+        WarningBarManager Bar = WarningBarManager.Instance;
+        Play.Mover.transform.position = Play.PM.PlayerPosition + new Vector3(100f, 0.5f, 0f);
+        Assert.True(Play.Until(() => Play.Screen() == "LevelFailed", 120f), "the bunker never fell");
+
+        // Retry plays on: the clock runs and the bar waits, hidden, for soldiers at the bunker anew.
+        Play.Click("RetryLevel");
+        Play.Started();
+        Play.Wait(2f);
+        Assert.Equal("Ingame", Play.Screen());
+        Assert.Equal("Level 4 - Time: 03:22", Play.Label("LevelNumberDisplay"));
+        Assert.False(Bar.WarningBarContainer.activeSelf);
+
+        // Leaving mid-countdown: the next level runs past the seven seconds.
+        Play.Mover.transform.position = Play.PM.PlayerPosition + new Vector3(100f, 0.5f, 0f);
+        Assert.True(Play.Until(() => Bar.WarningBarContainer.activeSelf, 90f), "nobody reached the bunker");
+        Play.Wait(2f);
+        Play.Click("MainMenu");
+        Play.Enter(Modes.Beach, 0);
+        Play.Wait(8f);
+        Assert.Equal("Ingame", Play.Screen());
+        Assert.False(Bar.WarningBarContainer.activeSelf);
+    }
 }
