@@ -98,11 +98,16 @@ public static class Commands
         else Out.WriteLine(Name + " has no slider or toggle");
     }
 
-    /// <summary>Calls a method without arguments on the object's scripts, as an NGUI event delegate would.</summary>
+    /// <summary>Calls a public method without arguments on the object's scripts, as an NGUI event delegate would.</summary>
     static void Call(TextWriter Out, string Name, string Method)
     {
         GameObject Go = Find(Out, Name);
-        if (Go != null) Go.SendMessage(Method);
+        if (Go == null) return;
+        bool Public = false;
+        foreach (MonoBehaviour Script in Go.GetComponentsInChildren<MonoBehaviour>())
+            Public |= Script.gameObject == Go && Script.GetType().GetMethod(Method, Type.EmptyTypes) != null;
+        if (Public) Go.SendMessage(Method);
+        else Out.WriteLine(Name + " has no public method " + Method);
     }
 
     /// <summary>The screen, its open overlays, then every active label.</summary>

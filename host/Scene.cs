@@ -171,6 +171,9 @@ public static partial class Scene
         Cams.CutsceneCamPos = Make("CutsceneCamPos").transform;
         Cams.CutsceneCamPos.position = new Vector3(0f, 30f, -80f);
         Cams.CutsceneCamPos.rotation = Quaternion.Euler(15f, 0f, 0f);
+        // The camera is saved where the menu first shows it.
+        MainCamera.transform.position = Cams.CutsceneCamPos.position;
+        MainCamera.transform.rotation = Cams.CutsceneCamPos.rotation;
     }
 
     // ---- NGUI helpers ----

@@ -269,8 +269,9 @@ public static partial class Scene
         GameObject Sea = Box("MovingWater", Map, C + new Vector3(0f, -5f, 342f), new Vector3(520f, 10f, 600f), "Water", "Water");
         Sea.AddComponent<MeshRenderer>().sharedMaterial = new Material("Water", ("_OverlayTrans", 0.6f));
         Sea.AddComponent<MovingWater>();
-        Box("Sand", Map, C + new Vector3(0f, -5f, -58f), new Vector3(520f, 10f, 200f), "Ground", "Sand");
-        Box("Dirt", Map, C + new Vector3(0f, -5f, -308f), new Vector3(520f, 10f, 300f), "Ground", "Dirt");
+        // Dirt from 80 units behind the beach centre, inside the battle zone.
+        Box("Sand", Map, C + new Vector3(0f, -5f, -19f), new Vector3(520f, 10f, 122f), "Ground", "Sand");
+        Box("Dirt", Map, C + new Vector3(0f, -5f, -230f), new Vector3(520f, 10f, 300f), "Ground", "Dirt");
         Box("T4MPartSC", Map, C + new Vector3(-80f, 0.25f, -110f), new Vector3(20f, 0.5f, 20f), "Ground", "Sand").AddComponent<T4MPartSC>();
         // Behind-left of the level-1 spawn: a wooden platform 10 up, reached by the ladder on its +X side.
         Box("Tower", Map, C + new Vector3(-10f, 9.75f, -30f), new Vector3(6f, 0.5f, 6f), "Ground", "Wood");

@@ -78,9 +78,10 @@ public class LookTests
     public void TheMenuCameraTurnsByDragWithinItsPitchLimits()
     {
         Play.Begin();
-        float Before = Yaw;
+        float Before = Yaw, Tilt = Pitch;
         Play.Run("drag DragMoveCam 10 0");
         Assert.Equal(-10f, Mathf.DeltaAngle(Before, Yaw), 3);
+        Assert.Equal(Tilt, Pitch, 2);
         Play.Run("drag DragMoveCam 0 -1000");
         Assert.Equal(-80f, Pitch, 2);
         Play.Run("drag DragMoveCam 0 2000");

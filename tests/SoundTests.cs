@@ -48,14 +48,11 @@ public class SoundTests
         Play.Run("dragend MovementJoystick");
         Assert.StartsWith("WoodStep", Ears.lastClip);
 
-        // A patch of plain ground (any tag but Sand and Wood sounds as dirt).
-        Vector3 Patch = Play.PM.LevelStartPosition + new Vector3(10f, 0f, 0f);
-        Play.Box(new Vector3(Patch.x, 0.05f, Patch.z), new Vector3(20f, 0.1f, 20f), LayerMask.NameToLayer("Ground"), "Dirt");
-        Play.Mover.transform.position = new Vector3(Patch.x, 1.1f, Patch.z);
-        Play.Wait(0.5f);
-        Play.Run("drag MovementJoystick 0 50");
-        Play.Wait(0.5f);
-        Assert.StartsWith("DirtStep", Ears.lastClip);
+        // Back from the spawn, inland, the sand gives way to dirt.
+        Play.Mover.transform.position = Play.PM.LevelStartPosition;
+        Play.Run("key S down");
+        Assert.True(Play.Until(() => Ears.lastClip.StartsWith("DirtStep"), 15f), "no dirt underfoot");
+        Play.Run("key S up");
     }
 
     [Fact]
