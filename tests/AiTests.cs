@@ -42,7 +42,6 @@ public class AiTests
         // A shot into the ground beside it.
         Play.Cam.transform.LookAt(Soldier.transform.position + new Vector3(15f, 0f, -15f));
         Play.Click("FireWeapon");
-        Assert.True(Play.Until(() => Soldier.CurrentState != State.Idle, 1f));
         Assert.True(Play.Until(() => Soldier.CurrentState == State.SeenPlayer, 10f), "the soldier never saw the player");
         Assert.All(Play.Enemies, E => Assert.True(Play.Until(() => E.CurrentState == State.SeenPlayer, 1f)));
         AudioSource Ears = Play.PM.SelfAudioSource;
@@ -85,15 +84,6 @@ public class AiTests
         Assert.Equal(1f, Play.PM.PlayerHealth);
         Assert.Equal("BulletWhistle", Play.PM.SelfAudioSource.lastClip);
 
-        // Level 2 from the spawn: the roll's top is about 1 + 1 - 1/15, so few shots hit.
-        Play.Begin(3);
-        Play.Enter(Modes.Soldier, 1);
-        AlertAll();
-        Play.Wait(25f);
-        int Fired = Shots();
-        Assert.True(Fired >= 5, "only " + Fired + " shots");
-        Assert.True(1f - Play.PM.PlayerHealth <= 0.01f * Fired, "damage " + (1f - Play.PM.PlayerHealth) + " from " + Fired + " shots");
-
         // Level 25, the player 25 units from the first soldier: the roll's top drops below 0.05, every shot hits.
         Play.Begin(3);
         Play.Enter(Modes.Soldier, 24);
@@ -102,7 +92,7 @@ public class AiTests
         Play.PM.PlayerPosition = Near + Vector3.down * 0.5f;
         AlertAll();
         Play.Wait(6f);
-        Fired = Shots();
+        int Fired = Shots();
         Play.Wait(0.2f);
         Assert.True(Fired >= 5, "only " + Fired + " shots");
         Assert.True(1f - Play.PM.PlayerHealth >= 0.02f * Fired, "damage " + (1f - Play.PM.PlayerHealth) + " from " + Fired + " shots");

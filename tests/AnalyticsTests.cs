@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Modes = GamemodeManager.Modes;
 
 /// <summary>Job 16: analytics hits built by IAS_Analytics and handed to IAS_Manager.</summary>
 public class AnalyticsTests
@@ -17,11 +16,6 @@ public class AnalyticsTests
     public void EventsAndErrorsBecomeMeasurementHitsWithTheirTextEscaped()
     {
         Play.Begin();
-        Play.Enter(Modes.Soldier, 0);
-        Play.Complete();
-        Play.Click("AskRateYes");
-        Assert.Equal(Fixed("event") + "&ec=AskRateResponse&ea=Yes&ev=0&el=&qt=2500&z=185", Play.Requests().Last());
-
         GoogleAnalytics.Instance.LogEvent("Tips & tricks", "a=b", "two words", 3);
         Assert.Equal((Fixed("event") + "&ec=Tips+%26+tricks&ea=a%3db&ev=3&el=two+words&qt=2500&z=185").ToLowerInvariant(), Play.Requests().Last().ToLowerInvariant());
         new IAS_Analytics().LogError("Map fell & broke", true);

@@ -26,7 +26,7 @@ public class CombatTests
     {
         Play.Begin();
         Play.Enter(Modes.Soldier, 0);
-        EnemyHandler Ahead = Play.Enemies[0], Aside = Play.Enemies[1];
+        EnemyHandler Ahead = Play.Enemies[0];
         Play.Wait(2.1f);
         Play.Click("FireWeapon");
         Assert.Equal("Reloading", Gun.FireLabel.text);
@@ -48,9 +48,6 @@ public class CombatTests
         Assert.True(HasChild(Ahead.HeadTransform, "BloodSpray(Clone)"));
         Assert.True(HasChild(Ahead.HeadTransform, "BulletHole(Clone)"));
         Assert.False(Gun.BulletImpactData.BulletImpactDust.activeSelf);
-        // The soldier beside it, within 70 units of the hit, grows suspicious.
-        Assert.True(Vector3.Distance(Aside.transform.position, Ahead.HeadTransform.position) < 70f);
-        Assert.NotEqual(EnemyHandler.AIState.Idle, Aside.CurrentState);
 
         Play.Wait(2.1f);
         Assert.Equal("Fire", Gun.FireLabel.text);

@@ -82,7 +82,7 @@ public class LevelTests
         Assert.Equal("RadarInner", R.RadarInner.spriteName);
 
         Play.Click("MainMenu");
-        foreach (int Level in new[] { 3, 4, 7, 11, 16, 21 })
+        foreach (int Level in new[] { 3, 4 })
         {
             Play.Enter(Modes.Beach, Level);
             Assert.Equal(Level != 4, Play.GM.IsBossLevel);

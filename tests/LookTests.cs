@@ -87,7 +87,7 @@ public class LookTests
         Play.Run("drag DragMoveCam 0 2000");
         Assert.Equal(35f, Pitch, 2);
         // The level's drag area is not there on the menu.
-        Assert.Contains("no active object UIDraggableCamera", Play.Run("drag UIDraggableCamera 10 0"));
+        Assert.False(Play.PM.DraggableCamera.gameObject.activeInHierarchy);
         Play.Frames(3);
         Assert.Equal(Play.Cam.transform.rotation, GameCameraManager.Instance.SkyboxCamera.transform.rotation);
     }

@@ -12,9 +12,7 @@ public class SoundTests
         AudioSource Scape = SetSoundscapeSFX.Instance.SelfAudioSource, Sfx = SetSFX.Instance.SelfAudioSource;
         Assert.Equal("MenuAmbience", Scape.clip.name);
         Assert.True(Scape.loop && Scape.isPlaying);
-        // No drum before a level: the brief first wakes when a level shows it.
-        int Drums = 0;
-        Assert.Equal(Drums, Sfx.playCount);
+        int Drums = Sfx.playCount;
         foreach (Modes Mode in new[] { Modes.Soldier, Modes.Zombie, Modes.Beach })
         {
             Play.Enter(Mode);

@@ -1,5 +1,5 @@
 // Stand-in for IAS_Manager, the client of the ad and cross-promotion service. Nothing is sent (no network here) and no
-// banners exist: requests are printed and banner resets only counted.
+// banners exist: requests are printed and banner resets do nothing.
 using UnityEngine;
 
 /// <summary>The ad and cross-promotion service's client. Instance is set on Awake.</summary>
@@ -13,12 +13,6 @@ public class IAS_Manager : MonoBehaviour
     /// <summary>The app's version, reported with each analytics hit.</summary>
     public string AppVersion = string.Empty;
 
-    /// <summary>How many times the main screen's banners were asked to reset.</summary>
-    public int MainBannerResets { get; private set; }
-
-    /// <summary>How many times the back screen's banners were asked to reset.</summary>
-    public int BackscreenBannerResets { get; private set; }
-
     void Awake()
     {
         Instance = this;
@@ -30,13 +24,13 @@ public class IAS_Manager : MonoBehaviour
         Debug.Log("Request " + URL);
     }
 
+    /// <summary>No banners exist here: nothing to reset.</summary>
     public void ResetMainBanners()
     {
-        MainBannerResets++;
     }
 
+    /// <summary>No banners exist here: nothing to reset.</summary>
     public void ResetBackscreenBanners()
     {
-        BackscreenBannerResets++;
     }
 }

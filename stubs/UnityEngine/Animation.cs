@@ -3,14 +3,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    /// <summary>How a clip ends: Once and Default stop at the end, Loop and PingPong go on, ClampForever holds the last frame.</summary>
+    /// <summary>How a clip ends: Once and Default both stop at the end.</summary>
     public enum WrapMode
     {
         Default = 0,
-        Once = 1,
-        Loop = 2,
-        PingPong = 4,
-        ClampForever = 8
+        Once = 1
     }
 
     /// <summary>One clip's playback settings on an Animation.</summary>
@@ -94,8 +91,7 @@ namespace UnityEngine
         {
             if (!enabled || Current == null) return;
             Current.time += Time.deltaTime * Current.speed;
-            bool Ends = wrapMode == WrapMode.Default || wrapMode == WrapMode.Once;
-            if (Ends && (Current.time >= ClipLength || Current.time < 0f))
+            if (Current.time >= ClipLength || Current.time < 0f)
             {
                 Current.time = 0f;
                 Current = null;

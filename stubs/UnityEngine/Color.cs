@@ -25,10 +25,5 @@ namespace UnityEngine
 
         public override bool Equals(object Other) { return Other is Color C && r == C.r && g == C.g && b == C.b && a == C.a; }
         public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
-
-        public override string ToString()
-        {
-            return "RGBA(" + Vector3.Number(r, "F3") + ", " + Vector3.Number(g, "F3") + ", " + Vector3.Number(b, "F3") + ", " + Vector3.Number(a, "F3") + ")";
-        }
     }
 }

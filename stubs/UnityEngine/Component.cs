@@ -29,7 +29,6 @@ namespace UnityEngine
         public string tag
         {
             get { return GameObjectValue.tag; }
-            set { GameObjectValue.tag = value; }
         }
 
         public bool CompareTag(string tag)

@@ -5,12 +5,6 @@ namespace UnityEngine
     {
         private int Mask;
 
-        public int value
-        {
-            get { return Mask; }
-            set { Mask = value; }
-        }
-
         public static implicit operator int(LayerMask mask)
         {
             return mask.Mask;

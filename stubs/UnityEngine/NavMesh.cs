@@ -4,9 +4,7 @@ namespace UnityEngine
 {
     public enum NavMeshPathStatus
     {
-        PathComplete,
-        PathPartial,
-        PathInvalid
+        PathComplete
     }
 
     public struct NavMeshHit
@@ -43,7 +41,6 @@ namespace UnityEngine
         public Vector3 destination
         {
             get { return Destination; }
-            set { SetDestination(value); }
         }
 
         public bool SetDestination(Vector3 target)

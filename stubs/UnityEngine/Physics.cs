@@ -7,7 +7,6 @@ namespace UnityEngine
     /// <summary>A shape other things hit; here its world axis-aligned bounds.</summary>
     public class Collider : Component
     {
-        public bool enabled = true;
         public bool isTrigger;
 
         /// <summary>The shape's extents in its object's local units, around its local center.</summary>
@@ -31,22 +30,16 @@ namespace UnityEngine
             Max = C + E;
         }
 
-        /// <summary>Whether the collider takes part: enabled, on a live object.</summary>
+        /// <summary>Whether the collider takes part: on a live object.</summary>
         internal bool Active
         {
-            get { return enabled && !IsDestroyed && GameObjectValue.Live; }
+            get { return !IsDestroyed && GameObjectValue.Live; }
         }
     }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center = Vector3.zero;
         public Vector3 size = Vector3.one;
-
-        internal override Vector3 LocalCenter
-        {
-            get { return center; }
-        }
 
         internal override Vector3 LocalExtents
         {
@@ -56,13 +49,7 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public Vector3 center = Vector3.zero;
         public float radius = 0.5f;
-
-        internal override Vector3 LocalCenter
-        {
-            get { return center; }
-        }
 
         internal override Vector3 LocalExtents
         {
@@ -193,11 +180,6 @@ namespace UnityEngine
         public Vector3 normal;
         public float distance;
         public Collider collider;
-
-        public Transform transform
-        {
-            get { return collider == null ? null : collider.transform; }
-        }
     }
 
     public static class Physics
@@ -334,9 +316,7 @@ namespace UnityEngine
     public enum ForceMode
     {
         Force,
-        Acceleration,
-        Impulse,
-        VelocityChange
+        Acceleration
     }
 
     /// <summary>A body moved by the physics steps (mass 1; forces at a point push without turning).</summary>
@@ -348,12 +328,10 @@ namespace UnityEngine
         public bool useGravity = true;
         public bool isKinematic;
         private Vector3 PendingAcceleration;
-        private Vector3 PendingVelocityChange;
 
         public Quaternion rotation
         {
             get { return transform.rotation; }
-            set { transform.rotation = value; }
         }
 
         public void MovePosition(Vector3 position)
@@ -369,14 +347,7 @@ namespace UnityEngine
         /// <summary>Acts on the next physics step.</summary>
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            if (mode == ForceMode.Force || mode == ForceMode.Acceleration)
-            {
-                PendingAcceleration += force;
-            }
-            else
-            {
-                PendingVelocityChange += force;
-            }
+            PendingAcceleration += force;
         }
 
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
@@ -389,12 +360,10 @@ namespace UnityEngine
             if (IsDestroyed || !GameObjectValue.Live || isKinematic)
             {
                 PendingAcceleration = Vector3.zero;
-                PendingVelocityChange = Vector3.zero;
                 return;
             }
-            velocity += PendingVelocityChange + PendingAcceleration * Dt + (useGravity ? Physics.gravity * Dt : Vector3.zero);
+            velocity += PendingAcceleration * Dt + (useGravity ? Physics.gravity * Dt : Vector3.zero);
             PendingAcceleration = Vector3.zero;
-            PendingVelocityChange = Vector3.zero;
             transform.position += velocity * Dt;
             float Speed = angularVelocity.magnitude;
             if (Speed > 0f)

@@ -168,16 +168,7 @@ namespace UnityEngine
             return V + T * Q.w + Vector3.Cross(Axis, T);
         }
 
-        /// <summary>The same rotation: the dot product of the two is within 1e-6 of 1.</summary>
-        public static bool operator ==(Quaternion A, Quaternion B) { return Dot(A, B) > 1f - 1e-6f; }
-        public static bool operator !=(Quaternion A, Quaternion B) { return !(A == B); }
-
         public override bool Equals(object Other) { return Other is Quaternion Q && x == Q.x && y == Q.y && z == Q.z && w == Q.w; }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
-
-        public override string ToString()
-        {
-            return "(" + Vector3.Number(x, "F1") + ", " + Vector3.Number(y, "F1") + ", " + Vector3.Number(z, "F1") + ", " + Vector3.Number(w, "F1") + ")";
-        }
     }
 }

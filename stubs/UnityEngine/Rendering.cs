@@ -1,6 +1,5 @@
 // Stand-in for Unity's engine: Camera, Renderer, MeshRenderer, LineRenderer, Material, ParticleSystem, Mesh and Gizmos. Nothing is drawn.
 using System.Collections.Generic;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -52,15 +51,6 @@ namespace UnityEngine
             Vector2 Offset;
             return Offsets.TryGetValue(Name, out Offset) ? Offset : Vector2.zero;
         }
-
-        /// <summary>Name and properties, e.g. "Water (_OverlayTrans=0.600, _OverlayTex offset (0.000, 0.060))".</summary>
-        public override string ToString()
-        {
-            List<string> Parts = new List<string>();
-            foreach (KeyValuePair<string, float> Pair in Floats) Parts.Add(Pair.Key + "=" + Pair.Value.ToString("F3", CultureInfo.InvariantCulture));
-            foreach (KeyValuePair<string, Vector2> Pair in Offsets) Parts.Add(Pair.Key + " offset " + Pair.Value.ToString("F3"));
-            return name + " (" + string.Join(", ", Parts) + ")";
-        }
     }
 
     /// <summary>Makes an object seen. material gives the object its own copy of sharedMaterial on first use.</summary>
@@ -73,7 +63,6 @@ namespace UnityEngine
 
         public Material sharedMaterial
         {
-            get { return Shared; }
             set { Shared = value; OwnsMaterial = false; }
         }
 

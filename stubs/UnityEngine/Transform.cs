@@ -51,7 +51,6 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         /// <summary>The world scale, rotations ignored.</summary>
@@ -75,7 +74,6 @@ namespace UnityEngine
         public Vector3 right
         {
             get { return rotation * Vector3.right; }
-            set { rotation = FromTo(Vector3.right, value); }
         }
 
         /// <summary>The smallest rotation that turns From onto To.</summary>

@@ -26,12 +26,8 @@ namespace UnityEngine
 
         public static Vector2 operator +(Vector2 A, Vector2 B) { return new Vector2(A.x + B.x, A.y + B.y); }
         public static Vector2 operator -(Vector2 A, Vector2 B) { return new Vector2(A.x - B.x, A.y - B.y); }
-        public static Vector2 operator -(Vector2 A) { return new Vector2(-A.x, -A.y); }
         public static Vector2 operator *(Vector2 A, float D) { return new Vector2(A.x * D, A.y * D); }
-        public static Vector2 operator *(float D, Vector2 A) { return new Vector2(A.x * D, A.y * D); }
         public static Vector2 operator /(Vector2 A, float D) { return new Vector2(A.x / D, A.y / D); }
-        public static bool operator ==(Vector2 A, Vector2 B) { return (A - B).sqrMagnitude < 1e-10f; }
-        public static bool operator !=(Vector2 A, Vector2 B) { return !(A == B); }
         public static implicit operator Vector3(Vector2 V) { return new Vector3(V.x, V.y, 0f); }
         public static implicit operator Vector2(Vector3 V) { return new Vector2(V.x, V.y); }
 

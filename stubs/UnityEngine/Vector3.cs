@@ -63,7 +63,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 A, Vector3 B) { return new Vector3(A.x - B.x, A.y - B.y, A.z - B.z); }
         public static Vector3 operator -(Vector3 A) { return new Vector3(-A.x, -A.y, -A.z); }
         public static Vector3 operator *(Vector3 A, float D) { return new Vector3(A.x * D, A.y * D, A.z * D); }
-        public static Vector3 operator *(float D, Vector3 A) { return new Vector3(A.x * D, A.y * D, A.z * D); }
         public static Vector3 operator /(Vector3 A, float D) { return new Vector3(A.x / D, A.y / D, A.z / D); }
 
         /// <summary>Equal when closer than 1e-5, as Unity compares.</summary>
@@ -72,12 +71,6 @@ namespace UnityEngine
 
         public override bool Equals(object Other) { return Other is Vector3 V && x == V.x && y == V.y && z == V.z; }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
-        public override string ToString() { return ToString("F1"); }
-
-        public string ToString(string Format)
-        {
-            return "(" + Number(x, Format) + ", " + Number(y, Format) + ", " + Number(z, Format) + ")";
-        }
 
         /// <summary>A number in the given format, without the sign of a value that shows as zero ("-0.00").</summary>
         internal static string Number(float F, string Format)

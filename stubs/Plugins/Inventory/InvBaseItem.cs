@@ -48,14 +48,10 @@ public class InvGameItem
     public Quality quality;
     public int itemLevel;
 
-    /// <summary>The item's id (its kind's id in the database).</summary>
-    public int id { get; private set; }
-
     public InvBaseItem baseItem { get; private set; }
 
     public InvGameItem(int ID, InvBaseItem BaseItem)
     {
-        id = ID;
         baseItem = BaseItem;
     }
 
@@ -63,10 +59,5 @@ public class InvGameItem
     public string name
     {
         get { return baseItem != null ? baseItem.name : null; }
-    }
-
-    public override string ToString()
-    {
-        return name + " (" + quality + ", level " + itemLevel + ")";
     }
 }
