@@ -124,7 +124,7 @@ public class UIDraggableCamera : MonoBehaviour
     {
         Transform CamTransform = GameCameraManager.Instance.MainCamera.transform;
         Vector3 Euler = CamTransform.eulerAngles;
-        float CurPitch = Euler.x > 180f ? Euler.x - 360f : Euler.x;
+        float CurPitch = Mathf.DeltaAngle(0f, Euler.x);
         CurPitch = Mathf.Clamp(CurPitch + Pitch, -80f, 35f);
         CamTransform.rotation = Quaternion.Euler(CurPitch, Euler.y + Yaw, 0f);
     }
