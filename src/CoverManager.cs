@@ -43,9 +43,8 @@ public class CoverManager : MonoBehaviour {
 			// Counts as ahead when the cover is closer to the player than the start position is.
 			bool IsForward = (Vector3.Distance(CoverInfo[c].CoverTransform.position,PlayerManager.Instance.PlayerPosition)<Vector3.Distance(Position,PlayerManager.Instance.PlayerPosition)) ? (true) : (false);
 			
-			// The forward test applies only to the first pick; after that any nearer free cover
-			// wins, ahead or not.
-			if (Vector3.Distance(Position,CoverInfo[c].CoverTransform.position)<BestDistance || (ReturnNumber<0 && (IsForward || !RequireForward)))
+			// Only a cover ahead qualifies when RequireForward is set; the nearest one that qualifies wins.
+			if ((IsForward || !RequireForward) && (CurrentDistance<BestDistance || ReturnNumber<0))
 			{
 				ReturnNumber = c;
 				BestDistance = CurrentDistance;

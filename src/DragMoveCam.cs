@@ -12,6 +12,7 @@ public class DragMoveCam : MonoBehaviour {
 	void OnEnable()
 	{
 		CurCamRotation = MainCamera.transform.rotation.eulerAngles;
+		CurCamRotation.x = Mathf.DeltaAngle(0f, CurCamRotation.x);
 	}
 	
 	void OnDrag (Vector2 Delta)

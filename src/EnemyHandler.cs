@@ -535,7 +535,8 @@ public class EnemyHandler : MonoBehaviour {
 				if(DistToPlayer <= 60f){
 
 					//UI STUFF
-					if(!PlayerManager.Instance.HasHintedCloseSoldiers && !PlayerMovementController.Instance.OutRangeWarningActive){
+					if(!PlayerManager.Instance.HasHintedCloseSoldiers && !PlayerMovementController.Instance.OutRangeWarningActive && PlayerManager.Instance.CloseSoldiersFrame != Time.frameCount){
+						PlayerManager.Instance.CloseSoldiersFrame = Time.frameCount;
 						
 						// The close-soldiers hint stays on screen for 5 seconds on boss levels,
 						// then is marked as shown.
@@ -644,7 +645,8 @@ public class EnemyHandler : MonoBehaviour {
 				if(DistToPlayer <= 60f){
 					
 					//UI STUFF
-					if(!PlayerManager.Instance.HasHintedCloseSoldiers && !PlayerMovementController.Instance.OutRangeWarningActive){
+					if(!PlayerManager.Instance.HasHintedCloseSoldiers && !PlayerMovementController.Instance.OutRangeWarningActive && PlayerManager.Instance.CloseSoldiersFrame != Time.frameCount){
+						PlayerManager.Instance.CloseSoldiersFrame = Time.frameCount;
 						
 						PlayerManager.Instance.TimeSinceCloseSoldiers += Time.deltaTime;
 						// On normal levels the hint stays up for 10 seconds instead of 5.
@@ -755,7 +757,7 @@ public class EnemyHandler : MonoBehaviour {
 
 							if(CurrentCoverID < 0){
 								CurrentCoverID = CoverManager.Instance.GetNearestCover(transform.position, false);
-								CoverManager.Instance.SetCoverUseState(CurrentCoverID, false);
+								CoverManager.Instance.SetCoverUseState(CurrentCoverID, true);
 							}else{
 								CoverManager.Instance.SetCoverUseState(CurrentCoverID, true);
 							}

@@ -167,6 +167,7 @@ public class GamemodeManager : MonoBehaviour {
 						while(!MapZone1Resource.isDone) { // makes sure to wait for async resource load to be complete
 							yield return null;
 						}
+						if(MapZone1) break; // another load made it while this one waited
 						MapZone1 = Instantiate(MapZone1Resource.asset) as GameObject;
 						MapZone1ResetManager = MapZone1.GetComponent<MapObjectResetManager>();
 					}
@@ -176,6 +177,7 @@ public class GamemodeManager : MonoBehaviour {
 						while(!MapZone2Resource.isDone) { // makes sure to wait for async resource load to be complete
 							yield return null;
 						}
+						if(MapZone2) break; // another load made it while this one waited
 						MapZone2 = Instantiate(MapZone2Resource.asset) as GameObject;
 						MapZone2ResetManager = MapZone2.GetComponent<MapObjectResetManager>();
 					}

@@ -306,9 +306,9 @@ public class GunManager : MonoBehaviour {
 			// Offset 0.03 units along Forward from the impact point.
 			BulletImpactData.BulletHoles[CurBulletHoleID].transform.position += Forward * 0.03f;
 
+			BulletImpactData.BulletHoles[CurBulletHoleID].transform.parent = Parent;
 			if(Parent != null)
 			{
-				BulletImpactData.BulletHoles[CurBulletHoleID].transform.parent = Parent;
 				if(Parent.rigidbody != null)
 				{
                     // Pushes the hit body against Forward with 300 force at the impact point.

@@ -44,7 +44,7 @@ public class IAS_Analytics {
 
         string reqURL = string.Empty;
 
-        reqURL += "http://www.google-analytics.com/collect?v=1";
+        reqURL += "https://www.google-analytics.com/collect?v=1";
 		reqURL += "&ul="+SLA;//UserLanguage
 		reqURL += "&t=event";//HitType: Event
 		reqURL += "&sr="+SWH;//ScreenResolution
@@ -65,7 +65,7 @@ public class IAS_Analytics {
 		
         // qt is in milliseconds, so the hit is reported as having happened 2.5 s earlier.
         reqURL += "&qt=2500";	//Queue time
-		reqURL += "&z=185";		//cache buster
+		reqURL += "&z=" + Random.Range(0, int.MaxValue);		//cache buster
 		
         IAS_Manager.Instance.ProcessRequest(reqURL);
 	}
@@ -80,7 +80,7 @@ public class IAS_Analytics {
         D = WWW.EscapeURL(D);//Error description
 
         string reqURL = string.Empty;
-		reqURL += "http://www.google-analytics.com/collect?v=1";
+		reqURL += "https://www.google-analytics.com/collect?v=1";
         reqURL += "&ul="+SLA;
 		reqURL += "&t=exception";
 		reqURL += "&sr="+SWH;
@@ -97,7 +97,7 @@ public class IAS_Analytics {
 		reqURL += "&exf="+(F?1:0);// isFatal
 		
 		reqURL += "&qt=2500";//Queue time
-		reqURL += "&z=185";		//cache buster
+		reqURL += "&z=" + Random.Range(0, int.MaxValue);		//cache buster
 		
         IAS_Manager.Instance.ProcessRequest(reqURL);
 	}

@@ -72,6 +72,9 @@ public class PlayerManager : MonoBehaviour
 
     public void PlayerEnterLevel()
     {
+        // A wave countdown or level completion still pending from the last level ends here.
+        StopAllCoroutines();
+        NewWaveCountdown.SetActive(false);
         GunManager.Instance.RecreatePools();
 
         GameCameraManager.Instance.ResetCamera();
@@ -390,8 +393,9 @@ public class PlayerManager : MonoBehaviour
     private void SpawnNextPos()
     {
         // CurSpawnID is not reset between levels or waves, so spawning carries on from the point
-        // where the last spawn ended. It wraps back to zero at the end of the list.
-        LevelDataHandler LevelData = LevelDataManager.Instance.GetCurrentLevelTransforms()[CurSpawnID];
+        // where the last spawn ended, taken within the current level's list. It wraps back to zero
+        // at the end of the list.
+        LevelDataHandler LevelData = LevelDataManager.Instance.GetCurrentLevelTransforms()[CurSpawnID % LevelDataManager.Instance.GetCurrentLevelTransforms().Count];
 
         CurSpawnID += 1;
 
@@ -446,6 +450,8 @@ public class PlayerManager : MonoBehaviour
 
     public bool HasHintedCloseSoldiers { get; set; }
     public float TimeSinceCloseSoldiers { get; set; }
+    /// <summary>The frame whose time the close-soldiers hint last counted, so several soldiers near count it once.</summary>
+    public int CloseSoldiersFrame { get; set; }
     
     void Update()
     {

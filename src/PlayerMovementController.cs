@@ -526,7 +526,7 @@ public class PlayerMovementController : MonoBehaviour
                     {
                         // Diagonal key input halves each axis so the combined speed stays close to
                         // one axis alone.
-                        CalcMove += CameraTransform.forward * ( ( RGT_Walk || LFT_Walk ) ? CurSpeed / 2f : CurSpeed ) * Time.deltaTime;
+                        CalcMove += CameraTransform.forward * ( ( RGT_Walk || LFT_Walk || KEYB_RGT_WALK || KEYB_LFT_WALK ) ? CurSpeed / 2f : CurSpeed ) * Time.deltaTime;
                     }
                 }
                 else if ( BWD_Walk || KEYB_BWD_WALK )
@@ -543,16 +543,16 @@ public class PlayerMovementController : MonoBehaviour
                     }
                     else
                     {
-                        CalcMove += -CameraTransform.forward * ( ( RGT_Walk || LFT_Walk ) ? CurSpeed / 2f : CurSpeed ) * Time.deltaTime;
+                        CalcMove += -CameraTransform.forward * ( ( RGT_Walk || LFT_Walk || KEYB_RGT_WALK || KEYB_LFT_WALK ) ? CurSpeed / 2f : CurSpeed ) * Time.deltaTime;
                     }
                 }
                 if ( RGT_Walk || KEYB_RGT_WALK )
                 {
-                    CalcMove += CameraTransform.right * ( ( FWD_Walk || BWD_Walk ) ? CurSpeed / 2f : CurSpeed ) * Time.deltaTime;
+                    CalcMove += CameraTransform.right * ( ( FWD_Walk || BWD_Walk || KEYB_FWD_WALK || KEYB_BWD_WALK ) ? CurSpeed / 2f : CurSpeed ) * Time.deltaTime;
                 }
                 else if ( LFT_Walk || KEYB_LFT_WALK )
                 {
-                    CalcMove += -CameraTransform.right * ( ( FWD_Walk || BWD_Walk ) ? CurSpeed / 2f : CurSpeed ) * Time.deltaTime;
+                    CalcMove += -CameraTransform.right * ( ( FWD_Walk || BWD_Walk || KEYB_FWD_WALK || KEYB_BWD_WALK ) ? CurSpeed / 2f : CurSpeed ) * Time.deltaTime;
                 }
             }
 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Places enemy blips around the player on the radar. Blips are reused by ID and hidden rather than
-/// destroyed when removed.
+/// destroyed when removed; clearing destroys them.
 /// </summary>
 public class RadarManager : MonoBehaviour
 {
@@ -119,8 +119,8 @@ public class RadarManager : MonoBehaviour
     {
         for ( int i = 0; i < BlipData.Count; i++ )
         {
-            // This passes list indices where blip IDs are expected.
-            RemoveBlip( i );
+            RemoveBlip( BlipData[ i ].BlipID );
+            Destroy( BlipData[ i ].BlipObject );
         }
         BlipData.Clear();
     }

@@ -75,7 +75,7 @@ public class WarningBarManager : MonoBehaviour {
             
             if (PercentageComplete >= 1)
             {
-                StopWarningBar();
+                ResetWarningBar();
                 GamemodeManager.Instance.LastMissionFailedReason = "Soldiers invaded the bunker!";
                 ScreenManager.Instance.SetScreen(ScreenManager.Screens.LevelFailed);
             }

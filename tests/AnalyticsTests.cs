@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -7,9 +8,15 @@ public class AnalyticsTests
 {
     static string Fixed(string Type)
     {
-        return "Request http://www.google-analytics.com/collect?v=1&ul=" + Application.systemLanguage.ToString().ToLower() + "&t=" + Type
+        return "Request https://www.google-analytics.com/collect?v=1&ul=" + Application.systemLanguage.ToString().ToLower() + "&t=" + Type
             + "&sr=" + Screen.width + "x" + Screen.height + "&an=com.example.snipershooter&tid=UA-00000000-00&aid=com.example.snipershooter&cid="
             + WWW.EscapeURL(SystemInfo.deviceUniqueIdentifier) + "&_u=.sB&av=1.0&_v=ma1b3";
+    }
+
+    /// <summary>The last request is the hit Expected, closed by a cache buster.</summary>
+    static void Sent(string Expected)
+    {
+        Assert.Matches(new Regex("^" + Regex.Escape(Expected) + "&z=\\d+$", RegexOptions.IgnoreCase), Play.Requests().Last());
     }
 
     [Fact]
@@ -17,10 +24,10 @@ public class AnalyticsTests
     {
         Play.Begin();
         GoogleAnalytics.Instance.LogEvent("Tips & tricks", "a=b", "two words", 3);
-        Assert.Equal((Fixed("event") + "&ec=Tips+%26+tricks&ea=a%3db&ev=3&el=two+words&qt=2500&z=185").ToLowerInvariant(), Play.Requests().Last().ToLowerInvariant());
+        Sent(Fixed("event") + "&ec=Tips+%26+tricks&ea=a%3db&ev=3&el=two+words&qt=2500");
         new IAS_Analytics().LogError("Map fell & broke", true);
-        Assert.Equal((Fixed("exception") + "&exd=Map+fell+%26+broke&exf=1&qt=2500&z=185").ToLowerInvariant(), Play.Requests().Last().ToLowerInvariant());
+        Sent(Fixed("exception") + "&exd=Map+fell+%26+broke&exf=1&qt=2500");
         new IAS_Analytics().LogError("No sound");
-        Assert.EndsWith("&exd=No+sound&exf=0&qt=2500&z=185", Play.Requests().Last());
+        Assert.Matches("&exd=No\\+sound&exf=0&qt=2500&z=\\d+$", Play.Requests().Last());
     }
 }

@@ -65,6 +65,8 @@ public class BeachTests
         Covers.SetCoverUseState(Best, true);
         Assert.Equal(Best - 1, Covers.GetNearestCover(Shore, true));
         Covers.SetCoverUseState(Best, false);
+        // A nearer cover behind does not win over one ahead.
+        Assert.Equal(new Vector3(Player.x + 60f, 0f, -1340f), Covers.GetTransformByID(Covers.GetNearestCover(new Vector3(Player.x + 60f, 0f, -1330f), true)).position);
         // Nothing lies nearer the player than the player: none ahead, or the nearest of all when ahead is not asked.
         Assert.Equal(-1, Covers.GetNearestCover(Player, true));
         Assert.Equal(new Vector3(Player.x, 0f, -1340f), Covers.GetTransformByID(Covers.GetNearestCover(Player, false)).position);

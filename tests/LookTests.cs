@@ -86,6 +86,12 @@ public class LookTests
         Assert.Equal(-80f, Pitch, 2);
         Play.Run("drag DragMoveCam 0 2000");
         Assert.Equal(35f, Pitch, 2);
+        // A cutscene pose that looks up keeps its pitch when the menu's drag starts from it.
+        GameCameraManager.Instance.CutsceneCamPos.rotation = Quaternion.Euler(-20f, 0f, 0f);
+        Play.Click("EnterModeSelection");
+        Play.Click("MainMenu");
+        Play.Run("drag DragMoveCam 1 0");
+        Assert.Equal(-20f, Pitch, 2);
         // The level's drag area is not there on the menu.
         Assert.False(Play.PM.DraggableCamera.gameObject.activeInHierarchy);
         Play.Frames(3);

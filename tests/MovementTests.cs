@@ -55,6 +55,12 @@ public class MovementTests
         P = At;
         Key("D", 1f);
         Moved(P, V, 0f);
+        // Two keys at once go at half speed each way, as two buttons do.
+        P = At;
+        Play.Run("key W down");
+        Key("D", 1f);
+        Play.Run("key W up");
+        Moved(P, V / 2f, V / 2f);
 
         // The options' switch to buttons hides the joystick.
         Play.Click("Options");

@@ -91,8 +91,10 @@ public class RadarTests
         Assert.Equal(30, Largest);
         Assert.Equal(15, Smallest);
 
+        UISprite[] Shown = Blips().ToArray();
         Play.Click("MainMenu");
         Play.Enter(Modes.Soldier, 11);
         Assert.Empty(Blips());
+        Assert.All(Shown, B => Assert.True(B == null, "a blip outlived its level"));
     }
 }

@@ -58,6 +58,17 @@ public class ZombieTests
     {
         Play.Begin();
         Play.Enter(Modes.Zombie);
+        // Leaving in a wave's countdown: the next game shows none, and its first wave's zombies stay.
+        Assert.True(Play.Until(() => Play.Enemies.Count == 2, 1f));
+        Play.KillAll();
+        Assert.True(Play.Until(() => Play.PM.NewWaveCountdown.activeSelf, 1f));
+        Play.Click("MainMenu");
+        Play.Enter(Modes.Zombie);
+        Assert.False(Play.PM.NewWaveCountdown.activeSelf);
+        Assert.True(Play.Until(() => Play.Enemies.Count == 2, 1f));
+        EnemyHandler First = Play.Enemies[0];
+        Play.Wait(3f);
+        Assert.Same(First, Play.Enemies[0]);
         for (int Wave = 1; Wave <= 4; Wave++)
         {
             int Cap = 3 * (1 + Wave / 4), Most = 0;

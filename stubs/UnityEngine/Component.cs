@@ -126,6 +126,12 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
+        /// <summary>Ends every coroutine this script runs.</summary>
+        public void StopAllCoroutines()
+        {
+            Engine.EndCoroutines(this);
+        }
+
         internal override void EnabledChanged()
         {
             Engine.Notify(this);

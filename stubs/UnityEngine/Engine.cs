@@ -321,6 +321,12 @@ namespace UnityEngine
                 Script.Notified = false;
                 Call(Script, Script.Methods.OnDisable, null);
             }
+            EndCoroutines(Script);
+        }
+
+        /// <summary>The script's coroutines end where they wait.</summary>
+        internal static void EndCoroutines(MonoBehaviour Script)
+        {
             for (int i = 0; i < Coroutines.Count; i++)
             {
                 if (Coroutines[i].Owner == Script)
