@@ -757,10 +757,8 @@ public class EnemyHandler : MonoBehaviour {
 
 							if(CurrentCoverID < 0){
 								CurrentCoverID = CoverManager.Instance.GetNearestCover(transform.position, false);
-								CoverManager.Instance.SetCoverUseState(CurrentCoverID, true);
-							}else{
-								CoverManager.Instance.SetCoverUseState(CurrentCoverID, true);
 							}
+							CoverManager.Instance.SetCoverUseState(CurrentCoverID, true);
 
 							SelfAgent.SetDestination(CoverManager.Instance.GetTransformByID(CurrentCoverID).position);
 							SelfAgent.Resume();
