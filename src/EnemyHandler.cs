@@ -29,7 +29,7 @@ public class EnemyHandler : MonoBehaviour {
 	public AudioClip AIGunFire;
 	public AudioClip AIGunReload;
 	/// <summary>
-	/// This list is never filled or read in the code shown here.
+	/// This list is never filled or read.
 	/// </summary>
 	private List<Transform> CachedChildRigidbodyTramsforms = new List<Transform>();
 	
@@ -806,8 +806,7 @@ public class EnemyHandler : MonoBehaviour {
 						}
 
 						NavMeshHit SnapResult = new NavMeshHit();
-						NavMeshHit SnapResult2 = new NavMeshHit();
-						if(NavMesh.SamplePosition(SelfShipHandler.ExitPosition.transform.position + SelfShipHandler.transform.right * transform.localPosition.x, out SnapResult2, 100f, 1 << NavMesh.GetNavMeshLayerFromName("Default"))) {
+						if(NavMesh.SamplePosition(SelfShipHandler.ExitPosition.transform.position + SelfShipHandler.transform.right * transform.localPosition.x, out SnapResult, 100f, 1 << NavMesh.GetNavMeshLayerFromName("Default"))) {
 							
 							if(SelfRotateToGroundNormal.CurTagUnderAI == RotateToGroundNormal.CachedWaterTags.na){
 								// The soldier moves forward in the boat's local space at 10 units
@@ -816,7 +815,7 @@ public class EnemyHandler : MonoBehaviour {
 								// on the NavMesh beside the exit.
 								transform.localPosition += new Vector3(0f, 0f, ( 10f + (GamemodeManager.Instance.CurrentLevel/25f)*3f) * Time.deltaTime);
 							}else{
-								Vector3 NormalizedExitVector = transform.InverseTransformPoint(SnapResult2.position).normalized * ( 10f * Time.deltaTime);
+								Vector3 NormalizedExitVector = transform.InverseTransformPoint(SnapResult.position).normalized * ( 10f * Time.deltaTime);
 								transform.localPosition += new Vector3(NormalizedExitVector.x, NormalizedExitVector.y, ( 10f + (GamemodeManager.Instance.CurrentLevel/25f)*3f) * Time.deltaTime);
 							}
 						}
