@@ -321,7 +321,7 @@ public class EnemyHandler : MonoBehaviour {
 								// example, at level 5 and the spawn distance the upper bound is
 								// 1.67, so a standing shot hits about 3% of the time. At level 15
 								// and half distance the bound is 0.5, which gives about 10%.
-								if(Random.Range(0f, (DistFromPlayer/AISpawnDistance)+(1f-(((float)GamemodeManager.Instance.CurrentLevel)/15f)) ) <= (ActiveAnimation == "Prone(firing_1)" ? 0.15f : 0.05f)){			  
+								if(Random.Range(0f, (DistFromPlayer/AISpawnDistance)+(1f-(GamemodeManager.Instance.CurrentLevel/15f)) ) <= (ActiveAnimation == "Prone(firing_1)" ? 0.15f : 0.05f)){			  
 									StartCoroutine(PlayerManager.Instance.TakeDamageDelay(UnityEngine.Random.Range(0.01f,0.05f), 0.1f));
 								}else{
 									StartCoroutine(PlayerManager.Instance.PlaySFXDelay(PlayerManager.Instance.BulletWhistleSFX, 0.1f));
@@ -335,7 +335,7 @@ public class EnemyHandler : MonoBehaviour {
 
 							// Same roll as Soldier mode, but the level scales over 25 instead of
 							// 15, and a hit does up to twice the damage.
-							if(Random.Range(0f, (DistFromPlayer/AISpawnDistance)+(1f-(((float)GamemodeManager.Instance.CurrentLevel)/25f))) <= (ActiveAnimation == "Prone(firing_1)" ? 0.15f : 0.05f)){
+							if(Random.Range(0f, (DistFromPlayer/AISpawnDistance)+(1f-(GamemodeManager.Instance.CurrentLevel/25f))) <= (ActiveAnimation == "Prone(firing_1)" ? 0.15f : 0.05f)){
 								StartCoroutine(PlayerManager.Instance.TakeDamageDelay(UnityEngine.Random.Range(0.02f,0.1f), 0.1f));
 							}else{
 								StartCoroutine(PlayerManager.Instance.PlaySFXDelay(PlayerManager.Instance.BulletWhistleSFX, 0.1f));
@@ -580,7 +580,7 @@ public class EnemyHandler : MonoBehaviour {
 
 							// Base speed is 3 to 4, plus up to 3 at level 25. For example, level
 							// 10 adds 1.2.
-							SelfAgent.speed = Random.Range(3f, 4f)+(((float)GamemodeManager.Instance.CurrentLevel)/25f)*3f;
+							SelfAgent.speed = Random.Range(3f, 4f)+(GamemodeManager.Instance.CurrentLevel/25f)*3f;
 							
 							if (Angle <= -135f){
 								SetAnimation("Walk backwards (gun up)", true, true);
@@ -588,7 +588,7 @@ public class EnemyHandler : MonoBehaviour {
 								SetAnimation("Strafe right (gun up)", true, true);
 							}else if(Angle <= 45f){
 								SetAnimation("Run (gun up)", true, true);
-								SelfAgent.speed = Random.Range(3f, 6f)+(((float)GamemodeManager.Instance.CurrentLevel)/25f)*3f;
+								SelfAgent.speed = Random.Range(3f, 6f)+(GamemodeManager.Instance.CurrentLevel/25f)*3f;
 							}else if(Angle <= 135f){
 								SetAnimation("Strafe left (gun up)", true, true);
 							}else{
@@ -622,7 +622,7 @@ public class EnemyHandler : MonoBehaviour {
 						Vector3 cross = Vector3.Cross(SelfAgent.destination-transform.position, transform.forward);
 						if (cross.y < 0) Angle = -Angle;
 						
-						SelfAgent.speed = Random.Range(3f, 4f) +(((float)GamemodeManager.Instance.CurrentLevel)/25f)*3f;
+						SelfAgent.speed = Random.Range(3f, 4f) +(GamemodeManager.Instance.CurrentLevel/25f)*3f;
 						
 						if (Angle <= -135f){
 							SetAnimation("Walk backwards (gun up)", true, true);
@@ -630,7 +630,7 @@ public class EnemyHandler : MonoBehaviour {
 							SetAnimation("Strafe right (gun up)", true, true);
 						}else if(Angle <= 45f){
 							SetAnimation("Run (gun up)", true, true);
-							SelfAgent.speed = Random.Range(3f, 6f)+(((float)GamemodeManager.Instance.CurrentLevel)/25f)*3f;
+							SelfAgent.speed = Random.Range(3f, 6f)+(GamemodeManager.Instance.CurrentLevel/25f)*3f;
 						}else if(Angle <= 135f){
 							SetAnimation("Strafe left (gun up)", true, true);
 						}else{
@@ -688,7 +688,7 @@ public class EnemyHandler : MonoBehaviour {
 							Vector3 cross = Vector3.Cross(SelfAgent.destination-transform.position, transform.forward);
 							if (cross.y < 0) Angle = -Angle;
 
-							SelfAgent.speed = Random.Range(3f, 4f)+(((float)GamemodeManager.Instance.CurrentLevel)/25f)*3f;
+							SelfAgent.speed = Random.Range(3f, 4f)+(GamemodeManager.Instance.CurrentLevel/25f)*3f;
 							
 							if (Angle <= -135f){
 								SetAnimation("Walk backwards (gun up)", true, true);
@@ -696,7 +696,7 @@ public class EnemyHandler : MonoBehaviour {
 								SetAnimation("Strafe right (gun up)", true, true);
 							}else if(Angle <= 45f){
 								SetAnimation("Run (gun up)", true, true);
-								SelfAgent.speed = Random.Range(3f, 6f)+(((float)GamemodeManager.Instance.CurrentLevel)/25f)*3f;
+								SelfAgent.speed = Random.Range(3f, 6f)+(GamemodeManager.Instance.CurrentLevel/25f)*3f;
 							}else if(Angle <= 135f){
 								SetAnimation("Strafe left (gun up)", true, true);
 							}else{
@@ -771,7 +771,7 @@ public class EnemyHandler : MonoBehaviour {
 						Vector3 cross = Vector3.Cross(SelfAgent.destination-transform.position, transform.forward);
 						if (cross.y < 0) Angle = -Angle;
 
-						SelfAgent.speed = Random.Range(3f, 4f)+(((float)GamemodeManager.Instance.CurrentLevel)/25f)*3f;
+						SelfAgent.speed = Random.Range(3f, 4f)+(GamemodeManager.Instance.CurrentLevel/25f)*3f;
 						
 						if (Angle <= -135f){
 							SetAnimation("Walk backwards (gun up)", true, true);
@@ -779,7 +779,7 @@ public class EnemyHandler : MonoBehaviour {
 							SetAnimation("Strafe right (gun up)", true, true);
 						}else if(Angle <= 45f){
 							SetAnimation("Run (gun up)", true, true);
-							SelfAgent.speed = Random.Range(3f, 6f)+(((float)GamemodeManager.Instance.CurrentLevel)/25f)*3f;
+							SelfAgent.speed = Random.Range(3f, 6f)+(GamemodeManager.Instance.CurrentLevel/25f)*3f;
 						}else if(Angle <= 135f){
 							SetAnimation("Strafe left (gun up)", true, true);
 						}else{

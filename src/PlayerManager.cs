@@ -203,8 +203,8 @@ public class PlayerManager : MonoBehaviour
                 // The Beach time limit grows from 180 s by 200 s over 25 levels, e.g. level index
                 // 5 gives 180 + 200 × 5/25 = 220 s. The result is rounded up before the remainder,
                 // so 219.2 s left shows as 03:40.
-                int IntSeconds = (Mathf.CeilToInt((180.00f + ((200.00f) * ((float)GamemodeManager.Instance.CurrentLevel / 25.00f))) - TotalTimeInLevel)) % 60;
-                int IntMinutes = Mathf.FloorToInt(Mathf.CeilToInt((180.00f + ((200.00f) * ((float)GamemodeManager.Instance.CurrentLevel / 25.00f))) - TotalTimeInLevel) / 60);
+                int IntSeconds = (Mathf.CeilToInt((180.00f + (200.00f * (GamemodeManager.Instance.CurrentLevel / 25.00f))) - TotalTimeInLevel)) % 60;
+                int IntMinutes = Mathf.FloorToInt(Mathf.CeilToInt((180.00f + (200.00f * (GamemodeManager.Instance.CurrentLevel / 25.00f))) - TotalTimeInLevel) / 60);
                 // Zero or negative values show as "00", so the clock stops at 00:00 once time has
                 // run out instead of showing negative numbers.
                 Seconds = (IntSeconds > 0 ? IntSeconds.ToString() : "00");
@@ -214,7 +214,7 @@ public class PlayerManager : MonoBehaviour
                 LevelNumberDisplay.text = "Level " + (GamemodeManager.Instance.CurrentLevel + 1).ToString() + " - Time: " + Minutes + ":" + Seconds;
 
                 // Time Elapsed
-                if (((180.00f + ((200.00f) * ((float)GamemodeManager.Instance.CurrentLevel / 25.00f))) - TotalTimeInLevel) < 0 && !LevelMarkedAsCompleted)
+                if (((180.00f + (200.00f * (GamemodeManager.Instance.CurrentLevel / 25.00f))) - TotalTimeInLevel) < 0 && !LevelMarkedAsCompleted)
                 {
                     GamemodeManager.Instance.LastMissionFailedReason = "You ran out of time!";
                     ScreenManager.Instance.SetScreen(ScreenManager.Screens.LevelFailed);
