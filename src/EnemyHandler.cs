@@ -31,7 +31,7 @@ public class EnemyHandler : MonoBehaviour {
 	/// <summary>
 	/// This list is never filled or read.
 	/// </summary>
-	private List<Transform> CachedChildRigidbodyTramsforms = new List<Transform>();
+	private List<Transform> CachedChildRigidbodyTransforms = new List<Transform>();
 	
 	private List<AnimationQueueProperties> AnimationQueue = new List<AnimationQueueProperties>();
 	

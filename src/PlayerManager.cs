@@ -101,7 +101,7 @@ public class PlayerManager : MonoBehaviour
         // Health is a fraction where 1.0 means 100%.
         PlayerHealth = 1.00f;
         // Wave and counter values must be reset before UpdateLevelDisplay and
-        // UpdateAIKileldDisplay below read them.
+        // UpdateAIKilledDisplay below read them.
         CurZombieWave = 1;
         TotalSpawnedCurWave = 0;
         TotalTimeInLevel = 0;
@@ -111,7 +111,7 @@ public class PlayerManager : MonoBehaviour
         WaveReady = true;
         UpdateHealthDisplay();
         UpdateLevelDisplay();
-        UpdateAIKileldDisplay();
+        UpdateAIKilledDisplay();
         DraggableCamera.enabled = true;
         SetSoundscapeSFX.Instance.UpdateSFXSoundscape();
         GamemodeManager.Instance.isInGame = true;
@@ -144,7 +144,7 @@ public class PlayerManager : MonoBehaviour
     {
         TotalAIKilled += 1;
         TotalKilledCurWave += 1;
-        UpdateAIKileldDisplay();
+        UpdateAIKilledDisplay();
     }
 
     public void PlayerTakeDamage(float Amount, bool IsFallDamage = false)
@@ -157,7 +157,7 @@ public class PlayerManager : MonoBehaviour
         BloodScreenManager.Instance.BloodScreenHit();
     }
 
-    public void UpdateAIKileldDisplay()
+    public void UpdateAIKilledDisplay()
     {
         switch (GamemodeManager.Instance.CurrentMode)
         {

@@ -36,7 +36,7 @@ public class PlayerMovementController : MonoBehaviour
     private float HeadBobPos = 0f;
     private float CurHeightAdjustment = 0f;
     private float CameraHeightAdjustment = 0f;
-    private float CameraAdjusmentDelta = 0f;
+    private float CameraAdjustmentDelta = 0f;
     public LayerMask RaycastHitLayers;
     private float LastYPos = 0f;
     private float FallTime = 0f;
@@ -107,7 +107,7 @@ public class PlayerMovementController : MonoBehaviour
         }
         CurHeightAdjustment = 0f;
         CameraHeightAdjustment = 0f;
-        CameraAdjusmentDelta = 0f;
+        CameraAdjustmentDelta = 0f;
         LadderYPos = 0f;
         IsOnLadder = false;
         FallTime = 0f;
@@ -203,7 +203,7 @@ public class PlayerMovementController : MonoBehaviour
         CurMaxHeadBob = MaxHeadBob / AdjustmentDivision;
         CurHeadBobSpeed = HeadBobSpeed / AdjustmentDivision;
         // Resetting the blend delta restarts the eased camera move toward the new height.
-        CameraAdjusmentDelta = 0f;
+        CameraAdjustmentDelta = 0f;
         SelfCharController.height = ( BaseControllerHeight * SelfControllerMulti ) + CameraHeightAdjustment;
         // The center is set to minus half the height so the capsule hangs below the transform,
         // which sits at eye level.
@@ -404,13 +404,13 @@ public class PlayerMovementController : MonoBehaviour
             }
         }
 
-        if ( CameraAdjusmentDelta < 1f )
+        if ( CameraAdjustmentDelta < 1f )
         {
-            CameraAdjusmentDelta = Mathf.Clamp( CameraAdjusmentDelta + Time.deltaTime, 0f, 1f );
+            CameraAdjustmentDelta = Mathf.Clamp( CameraAdjustmentDelta + Time.deltaTime, 0f, 1f );
         }
         // Delta grows toward 1 over about one second and is also used as the lerp factor, so the
         // approach speeds up until it lands on the target.
-        CurHeightAdjustment = Mathf.Lerp( CurHeightAdjustment, CameraHeightAdjustment, CameraAdjusmentDelta );
+        CurHeightAdjustment = Mathf.Lerp( CurHeightAdjustment, CameraHeightAdjustment, CameraAdjustmentDelta );
     }
 
     public bool OutRangeWarningActive { get; private set; }
