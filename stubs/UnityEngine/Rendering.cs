@@ -95,8 +95,6 @@ namespace UnityEngine
     {
         private List<Vector3> Points = new List<Vector3>();
 
-        public int positionCount { get { return Points.Count; } }
-
         public void SetPosition(int index, Vector3 position)
         {
             while (Points.Count <= index) Points.Add(Vector3.zero);
